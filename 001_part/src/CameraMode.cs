@@ -1,0 +1,8 @@
+/// <summary>
+/// Camera view for the battle.
+/// </summary>
+public enum CameraMode
+{
+	Overhead,
+	Combat
+}

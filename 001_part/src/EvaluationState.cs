@@ -1,0 +1,9 @@
+/// <summary>
+/// Progress of an evaluation pass.
+/// </summary>
+public enum EvaluationState
+{
+	PreEvaluation,
+	Evaluating,
+	Evaluated
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Music to play; None means silence.
+/// </summary>
+public enum MusicTrack
+{
+	None,
+	Theme,
+	Gameplay
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of obstacle that can fill a grid square.
+/// </summary>
+public enum ObstacleType
+{
+	SmallAsteroid,
+	LargeAsteroid,
+	NautilidMine
+}
