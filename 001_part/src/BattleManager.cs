@@ -390,7 +390,7 @@ public class BattleManager : MonoBehaviour
 		// after it alive.
 		while (_team[1].Count > 0)
 		{
-			if (_team[1][0].GetComponent<ShipInfo>().ShipType != ShipType.Mothership)
+			if (_team[1][0].GetComponent<ShipInfo>().ShipType != ShipType.NautilidHive)
 			{
 				KillShip(_team[1][0].GetComponent<ShipInfo>());
 			}
@@ -934,7 +934,7 @@ public class BattleManager : MonoBehaviour
 		{
 			Manager<GameCenter>.Instance.RecordAchievement("KillNautilid");
 		}
-		if (args.DeadShip.ShipType == ShipType.Warrior)
+		if (args.DeadShip.ShipType == ShipType.NautilidWarrior)
 		{
 			Manager<GameCenter>.Instance.RecordAchievement("KillWarrior");
 		}
@@ -1114,8 +1114,8 @@ public class BattleManager : MonoBehaviour
 
 	private void CreateTestShips()
 	{
-		ShipType[] humans = new ShipType[]{ShipType.Scout, ShipType.Scout,ShipType.Frigate,ShipType.Frigate,ShipType.Destroyer,ShipType.Assault }; 
-		ShipType[] nautilids = new ShipType[]{ShipType.Swarm, ShipType.Swarm, ShipType.Predator, ShipType.Predator, ShipType.DreadNought, ShipType.Warrior}; 
+		ShipType[] humans = new ShipType[]{ShipType.HumanFigher, ShipType.HumanFigher,ShipType.HumanHeavyFighter,ShipType.HumanHeavyFighter,ShipType.HumanDestroyer,ShipType.HumanCorvette }; 
+		ShipType[] nautilids = new ShipType[]{ShipType.NautilidFighter, ShipType.NautilidFighter, ShipType.NautilidBomber, ShipType.NautilidBomber, ShipType.NautilidGunship, ShipType.NautilidWarrior}; 
 		
 		List<ShipType> list = new List<ShipType>(humans);
 		GameObject go = null;

@@ -149,7 +149,7 @@ public class CampaignSetupUI : MonoBehaviour
 
         // The mode buttons are drawn for as long as the panel is on screen, sliding in or out, but
         // only clickable once the context has switched.
-        if (_campaignTypePanel.Visibility != SlidingUIPanel.PanelVisibility.Invisible)
+        if (_campaignTypePanel.Visibility != SlidingPanelUIState.Invisible)
         {
             GUI.enabled = _context == Context.ChooseCampaignType && guiNormalStatus;
 

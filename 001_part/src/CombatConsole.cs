@@ -71,7 +71,7 @@ public class CombatConsole : MonoBehaviour
 
 	void OnGUI()
 	{
-		if (_panel.Visibility == SlidingUIPanel.PanelVisibility.Hidden)
+		if (_panel.Visibility == SlidingPanelUIState.Invisible)
 			return;
 		
 		GUIEx.BeginScaling();

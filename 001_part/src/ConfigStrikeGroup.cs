@@ -55,18 +55,18 @@ public class ConfigStrikeGroup : MonoBehaviour
     // These stats are mainly used for display purposes
     private ConfigShipInfo[] _humanShipStats =
     {
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Fighter), 8, 50, 50 ,"Fighter"),
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Bomber), 10, 55, 55 ,"Bomber"),
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Corvette), 25, 60, 60, "Corvette"),
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Destroyer), 30, 65, 65 ,"Destroyer")
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.HumanFigher), 8, 50, 50 ,"Fighter"),
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.HumanHeavyFighter), 10, 55, 55 ,"Bomber"),
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.HumanCorvette), 25, 60, 60, "Corvette"),
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.HumanDestroyer), 30, 65, 65 ,"Destroyer")
     };
 
     private ConfigShipInfo[] _nautilidShipStats =
     {
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Krill), 8, 45, 45, "Krill"),
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Sentinel), 10, 51, 51 ,"Sentinel"),
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Guardian), 10, 57, 57 ,"Guardian"),
-        new ConfigShipInfo(ShipFactory.Cost(ShipType.Warrior), 10, 62, 62 ,"Warrior")
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.NautilidFighter), 8, 45, 45, "Krill"),
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.NautilidBomber), 10, 51, 51 ,"Sentinel"),
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.NautilidGunship), 10, 57, 57 ,"Guardian"),
+        new ConfigShipInfo(ShipFactory.Cost(ShipType.NautilidWarrior), 10, 62, 62 ,"Warrior")
     };
 
     private ConfigShipInfo[] _activeShipStats;
@@ -95,7 +95,7 @@ public class ConfigStrikeGroup : MonoBehaviour
 	void Start ()
     {
 	    _ready = false;
-        Manager<GlobalData>.Instance.GameType = GameType.Custom;
+        Manager<GlobalData>.Instance.GameType = GameType.Skirmish;
         // Budget for team 0. Team 1 gets its own budget in NextTeam.
         configPoints = _battlepoints[Manager<GlobalData>.Instance.BattleSizeIndex];
         _configuringTeam = 0;
@@ -103,7 +103,7 @@ public class ConfigStrikeGroup : MonoBehaviour
         _configTeam.Reset();
         if (Manager<GlobalData>.Instance.TestMode)
         {
-            _configTeam.PlayerType = PlayerType.Computer;
+            _configTeam.PlayerType = PlayerType.AI;
         }
 
         // -1 means no ship type has been dragged yet, so IndexOf returns -1 and no stats panel is
@@ -154,7 +154,7 @@ public class ConfigStrikeGroup : MonoBehaviour
 
         // The computer places one ship per frame until it can no longer afford the cheapest, and
         // _ready stops it once NextTeam has faded out.
-        if (_configTeam.PlayerType == PlayerType.Computer)
+        if (_configTeam.PlayerType == PlayerType.AI)
         {
             if (!_ready)
             {
@@ -368,7 +368,7 @@ public class ConfigStrikeGroup : MonoBehaviour
 
             if (Manager<GlobalData>.Instance.NoOfPlayers == 1)
             {
-                _configTeam.PlayerType = PlayerType.Computer;
+                _configTeam.PlayerType = PlayerType.AI;
                 // apply difficulty adjustment
                 _pointsRemaining = (int)((float)(configPoints) * _difficultyAdjustment[Manager<GlobalData>.Instance.DifficultyIndex]);
                 Debug.Log("Points for nautilids is " + _pointsRemaining);

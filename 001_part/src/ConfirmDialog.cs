@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum ConfirmResult
-{
-    None, Yes, No, OK, 
-}
-
 /// <summary>
 /// One dialog at a time through the static Instance. ConfigStrikeGroup treats a non-null Instance
 /// as meaning input is blocked.

@@ -39,7 +39,7 @@ public class ConfirmPanel : MonoBehaviour
 
     void OnGUI()
     {
-        if (_panel.Visibility == SlidingUIPanel.PanelState.Invisible)
+        if (_panel.Visibility == SlidingPanelUIState.Invisible)
             return;
 
         GUI.skin = skin;

@@ -61,7 +61,7 @@ public class GlobalData : MonoBehaviour
         ShipConfig[0] = new ShipConfigInfo();
         ShipConfig[1] = new ShipConfigInfo();
 
-        GameType = GameType.SKIRMISH;
+        GameType = GameType.Skirmish;
 
         NoOfPlayers = 1;
 

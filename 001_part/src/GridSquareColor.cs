@@ -9,5 +9,6 @@ public enum GridSquareColor
 	Green,
 	Red,
 	BrightGreen,
-	Orange
+	Orange,
+	Teal
 }

@@ -8,5 +8,6 @@ public enum InputCommand
 	Tap,
 	StartDrag,
 	Drag,
-	DragReleased
+	DragReleased,
+	DoubleTap
 }

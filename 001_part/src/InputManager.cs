@@ -1,46 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Input state for the battle screen; Update only dispatches ChooseAction, DragShip, LookAround and
-/// ChooseTarget, so MoveSelector, Paused and GetTap ignore per-frame gestures.
-/// </summary>
-public enum InputContext
-{
-  ChooseAction,
-  DragShip,
-  LookAround,
-  ChooseTarget,
-  MoveSelector,
-  Paused,
-  GetTap
-}
-
-public enum InputCommand
-{
-  None,
-  Press,
-  Tap,
-  StartDrag,
-  Drag,
-  DragReleased,
-  DoubleTap
-}
-
-/// <summary>
-/// One gesture step per frame, built by CalculateCommand; Position is in GUI space with y measured
-/// down from the top of the screen.
-/// </summary>
-public struct InputCommandData
-{
-
-  public InputCommand Command { get; set; }
-
-  public Vector2 Position { get; set; }
-
-  public Vector2 PositionDelta { get; set; }
-
-}
-
 public class InputManager : MonoBehaviour
 {
 

@@ -31,7 +31,7 @@ public class NautilidData : MonoBehaviour {
                 case ShipType.NautilidGunship:
                     icon = "nautilid_gunship.png";
                     break;
-                case ShipType.NautilidWarship:
+                case ShipType.NautilidWarrior:
                     icon = "nautilid_warship.png";
                     break;
                 case ShipType.NautilidHive:

@@ -34,7 +34,7 @@ public class Scenario15 : IScenarioScript
 		// Assumes the argument is always ShipDestroyedEventArgs; any other type gives null and
 		// throws on the next line.
 		ShipDestroyedEventArgs destroyEvent = e as ShipDestroyedEventArgs;
-		if(destroyEvent.DeadShip.ShipType == ShipType.HIVE)
+		if(destroyEvent.DeadShip.ShipType == ShipType.NautilidHive)
 		{
 			// Winner 0 is the player's side here, and it is set before the game-over flag is
 			// raised.

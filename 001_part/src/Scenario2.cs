@@ -48,7 +48,7 @@ public class Scenario2 : IScenarioScript
     {
         Debug.Log("Inside Scenario2 Init");
 
-        GameObject go = _shipFactory.CreateShip(ShipType.CARRIER_POISON, transportLocation.X,
+        GameObject go = _shipFactory.CreateShip(ShipType.HumanTransport, transportLocation.X,
             transportLocation.Y, false);
         ShipInfo transport = go.GetComponent<ShipInfo>();
 

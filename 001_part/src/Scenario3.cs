@@ -79,7 +79,7 @@ public class Scenario3 : IScenarioScript
 			// differ from _transportLocation.
 			Point pt = FindClearLocation(_transportLocation.X, _transportLocation.Y, 3, 2);
 			Debug.Log("create a transport at " + pt);
-			GameObject transport = _shipFactory.CreateShip(ShipType.CARRIER_POISON, 
+			GameObject transport = _shipFactory.CreateShip(ShipType.HumanTransport, 
 				pt.X,
 				pt.Y, false);
 			ShipInfo info = transport.GetComponent<ShipInfo>();
@@ -123,7 +123,7 @@ public class Scenario3 : IScenarioScript
 	{
 		ShipDestroyedEventArgs args = obj as ShipDestroyedEventArgs;
 		// Losing any CARRIER_POISON hands the win to team 1.
-		if(args.DeadShip.ShipType == ShipType.CARRIER_POISON)
+		if(args.DeadShip.ShipType == ShipType.HumanTransport)
 		{
 			_battleManager.Winner = 1;
 		}

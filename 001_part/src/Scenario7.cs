@@ -73,7 +73,7 @@ public class Scenario7 : IScenarioScript
         ShipInfo transport = null;
         foreach (ShipInfo ship in shipsInBattle)
         {
-            if (ship.ShipType == ShipType.CARRIER_POISON)
+            if (ship.ShipType == ShipType.HumanTransport)
             {
                 transport = ship;
                 break;
@@ -95,7 +95,7 @@ public class Scenario7 : IScenarioScript
         {
             // Only krill brains focus on the transport; other enemy ships keep their normal
             // targeting.
-            if (curBrain.Owner.ShipType == ShipType.NAUTILID_KIRL)
+            if (curBrain.Owner.ShipType == ShipType.NautilidFighter)
             {
                 curBrain.AddPriorityTarget(transport);
             }
@@ -121,7 +121,7 @@ public class Scenario7 : IScenarioScript
     void OnShipDestroyed(object args)
     {
         ShipDestroyedEventArgs e = args as ShipDestroyedEventArgs;
-        if (e.DeadShip.ShipType == ShipType.CARRIER_POISON)
+        if (e.DeadShip.ShipType == ShipType.HumanTransport)
         {
             _battleManager.Winner = 1;
             _battleManager.GameOverMessage = "The transport was destroyed";

@@ -8,9 +8,9 @@ public class SkyboxChooser : MonoBehaviour
 		// Use this for initialization
 		void Awake()
 		{
-				if (chooseOnAwake && Manager<GlobalData>.Instance.GameType != GameType.TrainingMission) {
+				if (chooseOnAwake && Manager<GlobalData>.Instance.GameType != GameType.Campaign) {
 						// The index is stored globally so other scenes can call SetSkybox and
-						// reuse the same backdrop; training missions keep whatever index is
+						// reuse the same backdrop; campaign battles keep whatever index is
 						// already stored.
 						Manager<GlobalData>.Instance.SkyboxIndex = Random.Range (0, skyboxList.Length);
 				}
