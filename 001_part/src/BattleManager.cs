@@ -1458,8 +1458,8 @@ public class BattleManager : MonoBehaviour
 				tryNewPosition = false;
 				x = UnityEngine.Random.Range(1, Grid.Size - 2);
 				y = UnityEngine.Random.Range(1, Grid.Size - 2);
-				asteroidType = (UnityEngine.Random.Range(0, 100) < 50 ? ObstacleType.LargeAsteroid : ObstacleType.Asteroid);
-				size = (asteroidType == ObstacleType.Asteroid ? 1 : 2);
+				asteroidType = (UnityEngine.Random.Range(0, 100) < 50 ? ObstacleType.LargeAsteroid : ObstacleType.SmallAsteroid);
+				size = (asteroidType == ObstacleType.SmallAsteroid ? 1 : 2);
 				
 				for (int ix = 0; ix < size; ix++)
 				{
@@ -1509,8 +1509,8 @@ public class BattleManager : MonoBehaviour
 				// region rather than the same one.
 				x = (int)UnityEngine.Random.Range(rect.xMin, rect.xMax - 2);
 				y = (int)UnityEngine.Random.Range(rect.yMin, rect.yMax - 2);
-				asteroidType = (UnityEngine.Random.Range(0, 100) < 50 ? ObstacleType.LargeAsteroid : ObstacleType.Asteroid);
-				size = (asteroidType == ObstacleType.Asteroid ? 1 : 2);
+				asteroidType = (UnityEngine.Random.Range(0, 100) < 50 ? ObstacleType.LargeAsteroid : ObstacleType.SmallAsteroid);
+				size = (asteroidType == ObstacleType.SmallAsteroid ? 1 : 2);
 				
 				for (int ix = 0; ix < size; ix++)
 				{

@@ -133,18 +133,34 @@ public class GameCenter : MonoBehaviour
 
     public void SignIn()
     {
+        if (_isLoggedIn == true || _loggingIn == true)
+        {
+            return;
+        }
+        _loggingIn = true;
+        // Leaderboards are asked for first, so UploadAllScores has them after a failed sync
+        GameCenterBinding.loadLeaderboardTitles();
+        GameCenterBinding.authenticateLocalPlayer();
     }
 
     public bool ShowLeaderboards()
     {
-        return false;
+        if (_isLoggedIn == true)
+        {
+            GameCenterBinding.showLeaderboards();
+        }
+        return _isLoggedIn;
     }
 
 
 
     public bool ShowAchievements()
     {
-        return false;
+        if (_isLoggedIn == true)
+        {
+            GameCenterBinding.showAchievements();
+        }
+        return _isLoggedIn;
     }
 
 
@@ -249,11 +265,27 @@ public class GameCenter : MonoBehaviour
 
     public void RecordAchievement(string achievementId)
     {
+        RecordAchievementProgress(achievementId, 100);
     }
 
 
     public void RecordAchievementProgress(string achievementId, int progress)
     {
+        // Progress adds up to at most 100 percent, kept under the achievement's identifier
+        int percent = Mathf.Clamp(PlayerPrefs.GetInt(achievementId, 0) + progress, 0, 100);
+        PlayerPrefs.SetInt(achievementId, percent);
+        Debug.Log(string.Format("Achievement {0} is now {1}%", achievementId, percent));
+
+        // Reported now when logged in, otherwise OnAchievementsLoaded reports it after the next login
+        if (_isLoggedIn == true && _username.Length > 0)
+        {
+            GameCenterBinding.reportAchievement(achievementId, percent);
+        }
+        else
+        {
+            Debug.Log("unable to report achievement...flagging sync error");
+            PlayerPrefs.SetInt(ACHIEVEMENT_SYNC_ERROR_KEY, 1);
+        }
     }
 
 

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's Ray (the engine is not part of this project).
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Vector3 origin;
+		public Vector3 direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			this.direction = direction.normalized;
+		}
+	}
+}
