@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's NetworkReachability (the engine is not part of this project): whether the network can be reached.
+namespace UnityEngine
+{
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork
+	}
+}
