@@ -12,8 +12,8 @@ public static class Session
 {
 	public static void Begin()
 	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", System.IO.Path.GetTempFileName());
 		Player.Reset();
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", System.IO.Path.GetTempFileName());
 		UnityEngine.Random.seed = 1;
 		Scenes.Register();
 		Player.Start("startup");
