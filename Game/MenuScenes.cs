@@ -48,6 +48,7 @@ public static class MenuScenes
 		menu.gameCenterManagerPrefab.AddComponent<GameCenterManager>();
 		menu.gameCenterManagerPrefab.AddComponent<GameCenter>();
 		menu.gameCenterEventListenerPrefab = Player.Prefab("GameCenterEventListener");
+		menu.gameCenterEventListenerPrefab.AddComponent<GameCenterEventListener>();
 		menu.optionsPrefab = Prefabs.Options();
 		menu._iapUnlocker = go.AddComponent<IAPUnlocker>();
 		menu._scanlineEffect = Scanline(go);

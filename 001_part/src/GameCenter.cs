@@ -138,8 +138,11 @@ public class GameCenter : MonoBehaviour
             return;
         }
         _loggingIn = true;
-        // Leaderboards are asked for first, so UploadAllScores has them after a failed sync
-        GameCenterBinding.loadLeaderboardTitles();
+        // After a failed sync the leaderboards are asked for first, so UploadAllScores has them
+        if (PlayerPrefs.GetInt(SCORES_SYNC_ERROR_KEY, 0) != 0)
+        {
+            GameCenterBinding.loadLeaderboardTitles();
+        }
         GameCenterBinding.authenticateLocalPlayer();
     }
 
