@@ -8,11 +8,6 @@ using UnityEngine;
 public static class BattleScene
 {
 	/// <summary>
-	/// Footprints in cells by ShipType, as ShipFactory.GetShipSize gives them.
-	/// </summary>
-	static readonly int[,] _shipSize = { {1, 1}, {2, 2}, {4, 2}, {5, 3}, {3, 2}, {1, 1}, {2, 2}, {4, 2}, {5, 4}, {6, 4}, {3, 3} };
-
-	/// <summary>
 	/// Model names by ShipType, as ShipInfo.Description names the ships.
 	/// </summary>
 	static readonly string[] _shipName = { "Fighter", "HeavyFighter", "Corvette", "Destroyer", "Transport", "Krill", "Sentinel", "Guardian", "Warrior", "Hive", "NautilidTransport" };
@@ -41,17 +36,16 @@ public static class BattleScene
 		IAPUnlocker unlocker = new GameObject("IAPUnlocker").AddComponent<IAPUnlocker>();
 		unlocker.ConfirmDialogPrefab = confirmDialog;
 
-		Texture2D[] sprites = new Texture2D[_shipName.Length];
-		for (int i = 0; i < sprites.Length; i++)
-		{
-			sprites[i] = Art.Texture(_shipName[i], 32 * _shipSize[i, 0], 32 * _shipSize[i, 1]);
-		}
-		ShipFactory shipFactory = BuildShipFactory(sprites);
+		ShipFactory shipFactory = BuildShipFactory();
 
 		GameObject selectorObject = new GameObject("ShipSelector");
 		Prefabs.Panel(selectorObject, new Vector2(212, 668), new Vector2(212, 768), 0.3f);
 		ShipSelector selector = selectorObject.AddComponent<ShipSelector>();
-		selector.ShipSprites = sprites;
+		selector.ShipSprites = new Texture2D[_shipName.Length];
+		for (int i = 0; i < _shipName.Length; i++)
+		{
+			selector.ShipSprites[i] = shipFactory.GetShipSprite((ShipType)i);
+		}
 		selector.backgroundTexture = Art.Texture("SelectorBackground", 600, 100);
 		selector.bracketsTexture = Art.Texture("SelectorBrackets", 120, 100);
 
@@ -103,6 +97,7 @@ public static class BattleScene
 		battleManager.optionsPrefab = Prefabs.Options();
 		battleManager._stopWatchTexture = Art.Texture("StopWatch", 48, 58);
 		battleManager.asteroidsToGenerate = 24;
+		battleManager.TurnLength = 60;
 		battleManager.missileLaunchSound = Art.Clip();
 		battleManager.missileExplosion = Art.Clip();
 		battleManager.timerSound = Art.Clip();
@@ -199,9 +194,22 @@ public static class BattleScene
 		}
 	}
 
-	static ShipFactory BuildShipFactory(Texture2D[] sprites)
+	/// <summary>
+	/// The factory with a sprite and a model per ShipType, each sized to the ship's footprint.
+	/// </summary>
+	static ShipFactory BuildShipFactory()
 	{
 		ShipFactory factory = new GameObject("ShipFactory").AddComponent<ShipFactory>();
+		GameObject flare = BattlePrefabs.RenderedPrefab("ExplosionFlare");
+		Material dead = Tinted(Color.gray);
+		Texture2D[] sprites = new Texture2D[_shipName.Length];
+		GameObject[] models = new GameObject[_shipName.Length];
+		for (int i = 0; i < models.Length; i++)
+		{
+			Point size = factory.GetShipSize((ShipType)i);
+			sprites[i] = Art.Texture(_shipName[i], 32 * size.X, 32 * size.Y);
+			models[i] = BattlePrefabs.ShipPrefab(_shipName[i], size.X, size.Y, i >= (int)ShipType.NautilidFighter, flare, dead);
+		}
 		factory.HumanFighterTexture = sprites[0];
 		factory.HumanBomberTexture = sprites[1];
 		factory.HumanCorvetteTexture = sprites[2];
@@ -213,14 +221,6 @@ public static class BattleScene
 		factory.NautilidWarriorTexture = sprites[8];
 		factory.NautilidHiveTexture = sprites[9];
 		factory.NautilidTransportTexture = sprites[10];
-
-		GameObject flare = BattlePrefabs.RenderedPrefab("ExplosionFlare");
-		Material dead = Tinted(Color.gray);
-		GameObject[] models = new GameObject[_shipName.Length];
-		for (int i = 0; i < models.Length; i++)
-		{
-			models[i] = BattlePrefabs.ShipPrefab(_shipName[i], _shipSize[i, 0], _shipSize[i, 1], i >= (int)ShipType.NautilidFighter, flare, dead);
-		}
 		factory.HumanFighterModel = models[0];
 		factory.HumanBomberModel = models[1];
 		factory.HumanCorvetteModel = models[2];
