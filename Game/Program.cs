@@ -12,6 +12,7 @@ public static class Program
 	{
 		Scenes.Register();
 		Player.Start("startup");
+		Player.Wait(1);
 		using (TextReader commands = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
 			Player.Run(commands, Console.Out);
 	}

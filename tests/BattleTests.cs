@@ -256,6 +256,11 @@ public class BattleTests
 		GameCenterBinding.retrieveScoresForPlayerId("G:1", "SkirmishWinsStandard");
 		Player.Frames(2);
 		Assert.Equal(1, scores[0].value);
+		List<GameCenterAchievement> achievements = null;
+		GameCenterManager.achievementsLoaded += a => achievements = a;
+		GameCenterBinding.getAchievements();
+		Player.Frames(2);
+		Assert.Contains(achievements, a => a.identifier == "WinSkirmishStandard" && a.completed);
 
 		Assert.True(Player.Press("Click to continue"));
 		Player.Wait(2);
