@@ -44,13 +44,16 @@ public class MenuTests
 		Player.Wait(1);
 		Assert.True(Player.Press("Options"));
 		Player.Wait(1);
-		ClickOn("Toggle", "Music");
-		ClickOn("Toggle", "Sound Effects");
+		ClickOn("Toggle", "Music (on)");
+		ClickOn("Toggle", "Sound Effects (on)");
 		Player.Press("Options");
 		Player.Wait(1);
 		Restart();
 		Assert.False(Manager<GlobalData>.Instance.MusicOn);
 		Assert.False(Manager<GlobalData>.Instance.SfxOn);
+		Assert.True(Player.Press("Options"));
+		Player.Wait(1);
+		Assert.Contains("Toggle \"Music (off)\"", Player.Screen());
 	}
 
 	[Fact]
@@ -123,6 +126,8 @@ public class MenuTests
 			Player.Drag(140, 500, 330, 136 + row * 72);
 		Assert.Equal(7, Remaining());
 		Assert.Equal(1 + 3, Player.Drawn.Count(d => d.Text == "human_destroyer"));
+		Assert.Equal(Color.gray, Player.Drawn.First(d => d.Text == "human_destroyer").Color);
+		Assert.Equal(Color.white, Player.Drawn.First(d => d.Text == "human_fighter").Color);
 		Choose("Ready");
 		Choose("Yes");
 		Player.Wait(3);

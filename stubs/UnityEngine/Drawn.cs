@@ -8,5 +8,6 @@ namespace UnityEngine
 		public Rect Rect;
 		public bool Enabled;
 		public int Depth;
+		public Color Color;
 	}
 }

@@ -79,7 +79,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect position, bool value, string text)
 		{
 			Rect r = Place(position);
-			Draw("Toggle", text, r);
+			Draw("Toggle", text + (value ? " (on)" : " (off)"), r);
 			return Clicked(r) ? !value : value;
 		}
 
@@ -151,7 +151,7 @@ namespace UnityEngine
 		{
 			if (Event.current.type == EventType.Repaint)
 			{
-				Player.Drawn.Add(new Drawn { Kind = kind, Text = text, Rect = r, Enabled = enabled, Depth = owner.guiDepth });
+				Player.Drawn.Add(new Drawn { Kind = kind, Text = text, Rect = r, Enabled = enabled, Depth = owner.guiDepth, Color = color });
 			}
 		}
 	}

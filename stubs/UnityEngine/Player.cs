@@ -169,7 +169,8 @@ namespace UnityEngine
 			StringBuilder text = new StringBuilder();
 			foreach (Drawn d in Drawn)
 			{
-				text.AppendFormat(Invariant, "{0} \"{1}\" {2:0.#},{3:0.#} {4:0.#}x{5:0.#}{6}\n", d.Kind, d.Text.Replace("\n", "\\n"), d.Rect.x, d.Rect.y, d.Rect.width, d.Rect.height, d.Enabled ? "" : " disabled");
+				text.AppendFormat(Invariant, "{0} \"{1}\" {2:0.#},{3:0.#} {4:0.#}x{5:0.#}{6}{7}\n", d.Kind, d.Text.Replace("\n", "\\n"), d.Rect.x, d.Rect.y, d.Rect.width, d.Rect.height, d.Enabled ? "" : " disabled",
+					d.Color.Equals(Color.white) ? "" : string.Format(Invariant, " colour {0:0.##},{1:0.##},{2:0.##},{3:0.##}", d.Color.r, d.Color.g, d.Color.b, d.Color.a));
 			}
 			return text.ToString();
 		}
