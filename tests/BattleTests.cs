@@ -212,7 +212,7 @@ public class BattleTests
 	{
 		Battle(1, 4, (ShipType.HumanFigher, 20, 30), (ShipType.NautilidFighter, 50, 30));
 		Assert.True(Player.Press("Pause"));
-		Assert.Contains("Toggle \"Music\"", Player.Screen());
+		Assert.Contains("Toggle \"Music (on)\"", Player.Screen());
 		Assert.True(Player.Press("Resume"));
 		Player.Wait(1);
 		Assert.True(Player.Press("Pause"));
