@@ -7,8 +7,8 @@ using UnityEngine;
 public static class BattlePrefabs
 {
 	/// <summary>
-	/// A ship model: a renderer child and a box covering width x height cells from the ship's corner,
-	/// the explosions, the orientation and either engines (humans) or tentacles (Nautilids).
+	/// A ship model: a renderer child covering width x height cells from the ship's corner, the
+	/// explosions, the orientation and either engines (humans) or tentacles (Nautilids).
 	/// </summary>
 	public static GameObject ShipPrefab(string name, int width, int height, bool nautilid, GameObject flare, Material deadMaterial)
 	{
@@ -16,9 +16,6 @@ public static class BattlePrefabs
 		GameObject model = Rendered(Child(ship, "Model"));
 		model.transform.localPosition = new Vector3(width / 2f, 0, -height / 2f);
 		model.transform.localScale = new Vector3(width, 0.5f, height);
-		BoxCollider box = ship.AddComponent<BoxCollider>();
-		box.size = new Vector3(width, 1, height);
-		box.center = new Vector3(width / 2f, 0, -height / 2f);
 
 		Explosions explosions = ship.AddComponent<Explosions>();
 		explosions.hitExplosions = new Detonator[] { Blast(ship, "HitExplosion"), Blast(ship, "HitExplosion") };
