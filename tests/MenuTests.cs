@@ -78,12 +78,17 @@ public class MenuTests
 		Choose("Arcade");
 		Assert.Equal(0, Manager<GlobalData>.Instance.CampaignMode);
 		Assert.Equal(1, PlayerPrefs.GetInt("CampaignActive"));
+		Manager<GlobalData>.Instance.IncrementCampaign();
 		Choose("New Campaign");
 		Assert.NotNull(ConfirmDialog.Instance);
 		Choose("Yes");
 		Choose("Classic");
 		Assert.Equal(1, Manager<GlobalData>.Instance.CampaignMode);
 		Assert.Contains(Player.Drawn, d => d.Text == "Begin Campaign" && d.Enabled);
+		Player.Reset();
+		Scenes.Register();
+		Player.Start("startup");
+		Assert.Equal(0, Manager<GlobalData>.Instance.CampaignBattleNo);
 	}
 
 	[Fact]

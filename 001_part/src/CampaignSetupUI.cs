@@ -243,7 +243,8 @@ public class CampaignSetupUI : MonoBehaviour
     {
         _inCampaign = true;
         PlayerPrefs.SetInt(CAMPAIGN_ACTIVE_KEY, 1);
-        // Drops the stored scenario timer so the new campaign starts from zero.
+        // Drops the stored scenario number and timer so the new campaign starts from zero.
+        PlayerPrefs.DeleteKey("CampaignScenario");
         PlayerPrefs.DeleteKey("CampaignScenarioTime");
 
         Manager<GlobalData>.Instance.CampaignMode = campaignTypeIndex;
