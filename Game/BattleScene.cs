@@ -94,7 +94,8 @@ public static class BattleScene
 		battleManager.pathEndMarkerPrefab = pathEndMarker;
 		battleManager.damageMarkerPrefab = damageMarker;
 		battleManager.cameraFadePrefab = Prefabs.Fader();
-		battleManager.optionsPrefab = Prefabs.Options();
+		// Above the pause menu's buttons, which start at y 200.
+		battleManager.optionsPrefab = Prefabs.Options(100);
 		battleManager._stopWatchTexture = Art.Texture("StopWatch", 48, 58);
 		battleManager.asteroidsToGenerate = 24;
 		battleManager.TurnLength = 60;

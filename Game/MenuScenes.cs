@@ -21,7 +21,7 @@ public static class MenuScenes
 
 		ExceptionLogger logger = new GameObject("ExceptionLogger").AddComponent<ExceptionLogger>();
 		logger.url = Environment.GetEnvironmentVariable("EXCEPTION_LOGGER_URL") ?? "http://localhost:8080/exceptions";
-		logger.productId = "tactics";
+		logger.productId = "game";
 	}
 
 	public static void MainMenu()
@@ -49,7 +49,7 @@ public static class MenuScenes
 		menu.gameCenterManagerPrefab.AddComponent<GameCenter>();
 		menu.gameCenterEventListenerPrefab = Player.Prefab("GameCenterEventListener");
 		menu.gameCenterEventListenerPrefab.AddComponent<GameCenterEventListener>();
-		menu.optionsPrefab = Prefabs.Options();
+		menu.optionsPrefab = Prefabs.Options(210);
 		menu._iapUnlocker = go.AddComponent<IAPUnlocker>();
 		menu._scanlineEffect = Scanline(go);
 		menu.feedbackURL = Art.Text("feedback_url.txt");

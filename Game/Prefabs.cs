@@ -24,13 +24,16 @@ public static class Prefabs
 		return go;
 	}
 
-	public static GameObject Options()
+	/// <summary>
+	/// The options panel, shown with its toggles at the given GUI height.
+	/// </summary>
+	public static GameObject Options(float y)
 	{
 		GameObject go = Player.Prefab("Options");
 		Options options = go.AddComponent<Options>();
 		options.skin = Art.Skin;
 		options.selectedSound = Art.Clip();
-		options.panel = Panel(go, new Vector2(0, 210), new Vector2(0, -60), 0.3f);
+		options.panel = Panel(go, new Vector2(0, y), new Vector2(0, -60), 0.3f);
 		return go;
 	}
 

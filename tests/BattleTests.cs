@@ -212,7 +212,11 @@ public class BattleTests
 	{
 		Battle(1, 4, (ShipType.HumanFigher, 20, 30), (ShipType.NautilidFighter, 50, 30));
 		Assert.True(Player.Press("Pause"));
-		Assert.Contains("Toggle \"Music (on)\"", Player.Screen());
+		Player.Wait(1);
+		MenuTests.ClickOn("Toggle", "Music (on)");
+		MenuTests.ClickOn("Toggle", "Sound Effects (on)");
+		Assert.Contains("Toggle \"Music (off)\"", Player.Screen());
+		Assert.Contains("Toggle \"Sound Effects (off)\"", Player.Screen());
 		Assert.True(Player.Press("Resume"));
 		Player.Wait(1);
 		Assert.True(Player.Press("Pause"));

@@ -156,7 +156,7 @@ public class MenuTests
 		Player.Wait(1);
 	}
 
-	static void ClickOn(string kind, string text)
+	internal static void ClickOn(string kind, string text)
 	{
 		Rect r = Player.Drawn.First(d => d.Kind == kind && d.Text == text).Rect;
 		Player.Click(r.x + r.width / 2, r.y + r.height / 2);
