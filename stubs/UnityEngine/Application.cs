@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Player.quit = true;
-			PlayerPrefs.Save();
 		}
 
 		public static void OpenURL(string url)

@@ -21,18 +21,12 @@ namespace UnityEngine
 
 		public Transform transform { get { return _gameObject.transform; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }
-		public Collider collider { get { return _gameObject.collider; } }
 		public Camera camera { get { return _gameObject.camera; } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public T GetComponent<T>()
 		{
 			return _gameObject.GetComponent<T>();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return _gameObject.GetComponentInChildren<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>()

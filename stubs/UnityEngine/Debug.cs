@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Debug (the engine is not part of this project): writes to standard error and to the registered log callback.
+// Stand-in for the Unity engine's Debug (the engine is not part of this project): writes to standard error and hands the message, with the stack of the call for warnings and errors, to the registered log callback.
 using System;
 
 namespace UnityEngine
@@ -15,12 +15,12 @@ namespace UnityEngine
 
 		public static void LogWarning(object message)
 		{
-			Write(message, "", LogType.Warning);
+			Write(message, new System.Diagnostics.StackTrace(1, true).ToString(), LogType.Warning);
 		}
 
 		public static void LogError(object message)
 		{
-			Write(message, "", LogType.Error);
+			Write(message, new System.Diagnostics.StackTrace(1, true).ToString(), LogType.Error);
 		}
 
 		internal static void Exception(Exception e)

@@ -9,5 +9,6 @@ namespace UnityEngine
 		public bool Enabled;
 		public int Depth;
 		public Color Color;
+		public string Style;
 	}
 }

@@ -58,7 +58,7 @@ namespace UnityEngine
 			return Button(position, new GUIContent(text), style);
 		}
 
-		/// <summary>True when a press and its release both land inside while the GUI is enabled; empty text shows the image's or style's name.</summary>
+		/// <summary>True when a press and its release both land inside while the GUI is enabled; empty text shows the image's or style's name, and a style other than the plain button is noted.</summary>
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			Rect r = Place(position);
@@ -67,7 +67,7 @@ namespace UnityEngine
 			{
 				text = content.image != null ? content.image.name : style != null ? style.name : "";
 			}
-			Draw("Button", text, r);
+			Draw("Button", text, r, style == null || string.Equals(style.name, "Button", System.StringComparison.OrdinalIgnoreCase) ? null : style.name);
 			return Clicked(r);
 		}
 
@@ -147,11 +147,11 @@ namespace UnityEngine
 			return new Rect(min.x, min.y, r.width * matrix.m00, r.height * matrix.m11);
 		}
 
-		static void Draw(string kind, string text, Rect r)
+		static void Draw(string kind, string text, Rect r, string style = null)
 		{
 			if (Event.current.type == EventType.Repaint)
 			{
-				Player.Drawn.Add(new Drawn { Kind = kind, Text = text, Rect = r, Enabled = enabled, Depth = owner.guiDepth, Color = color });
+				Player.Drawn.Add(new Drawn { Kind = kind, Text = text, Rect = r, Enabled = enabled, Depth = owner.guiDepth, Color = color, Style = style });
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the game-service plug-in's GameCenterBinding (the real service isn't available here): signs in one local player, keeps the scores and achievements reported during the run and prints them when shown; answers come through GameCenterManager.
+// Stand-in for the game-service plug-in's GameCenterBinding (the real service isn't available here): signs in one local player, keeps the scores and achievements reported during the run and, when shown, prints each leaderboard and achievement with what was reported; answers come through GameCenterManager.
 using System;
 using System.Collections.Generic;
 
@@ -82,17 +82,17 @@ public static class GameCenterBinding
 
 	public static void showLeaderboards()
 	{
-		foreach (KeyValuePair<string, int> s in _scores)
+		foreach (string id in Leaderboards)
 		{
-			Console.WriteLine("Leaderboard " + s.Key + ": " + s.Value);
+			Console.WriteLine("Leaderboard " + id + ": " + (_scores.ContainsKey(id) ? _scores[id].ToString() : "no score yet"));
 		}
 	}
 
 	public static void showAchievements()
 	{
-		foreach (KeyValuePair<string, float> a in _achievements)
+		foreach (string id in Achievements)
 		{
-			Console.WriteLine("Achievement " + a.Key + ": " + a.Value + "%");
+			Console.WriteLine("Achievement " + id + ": " + (_achievements.ContainsKey(id) ? _achievements[id] + "%" : "no progress yet"));
 		}
 	}
 }

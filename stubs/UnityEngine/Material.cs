@@ -1,15 +1,13 @@
-// Stand-in for the Unity engine's Material (the engine is not part of this project): a shader with a colour and a texture.
+// Stand-in for the Unity engine's Material (the engine is not part of this project): a colour and a texture.
 namespace UnityEngine
 {
 	public sealed class Material : Object
 	{
-		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 		}
 
 		public void SetColor(string propertyName, Color color)

@@ -34,13 +34,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray())
-			{
-				if (g.transform.parent == null)
-				{
-					DestroyNow(g, true);
-				}
-			}
+			DestroyAll();
 			objects.Clear();
 			behaviours.Clear();
 			pendingAwake.Clear();
@@ -133,23 +127,41 @@ namespace UnityEngine
 		/// <summary>Press for one frame, release the next, then one more frame; x and y in GUI coordinates.</summary>
 		public static void Click(float x, float y)
 		{
-			MoveMouse(x, y);
-			Input.held = true;
-			Frame();
-			Input.held = false;
-			Frames(2);
+			Down(x, y);
+			Up();
 		}
 
 		public static void Drag(float x1, float y1, float x2, float y2)
 		{
-			MoveMouse(x1, y1);
+			Down(x1, y1);
+			Move(x2, y2);
+			Up();
+		}
+
+		/// <summary>Presses at x, y and holds the button for a frame.</summary>
+		public static void Down(float x, float y)
+		{
+			MoveMouse(x, y);
 			Input.held = true;
 			Frame();
-			for (int i = 1; i <= 10; i++)
+		}
+
+		/// <summary>Moves the pointer to x, y as a mouse does, at most 4 pixels a frame, then rests on it for a frame.</summary>
+		public static void Move(float x, float y)
+		{
+			Vector2 from = new Vector2(Input.mousePosition.x, UnityEngine.Screen.height - Input.mousePosition.y);
+			int steps = (int)Math.Ceiling(Vector2.Distance(from, new Vector2(x, y)) / 4);
+			for (int i = 1; i <= steps; i++)
 			{
-				MoveMouse(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
+				MoveMouse(from.x + (x - from.x) * i / steps, from.y + (y - from.y) * i / steps);
 				Frame();
 			}
+			Frame();
+		}
+
+		/// <summary>Releases the button, then runs two frames.</summary>
+		public static void Up()
+		{
 			Input.held = false;
 			Frames(2);
 		}
@@ -169,8 +181,9 @@ namespace UnityEngine
 			StringBuilder text = new StringBuilder();
 			foreach (Drawn d in Drawn)
 			{
-				text.AppendFormat(Invariant, "{0} \"{1}\" {2:0.#},{3:0.#} {4:0.#}x{5:0.#}{6}{7}\n", d.Kind, d.Text.Replace("\n", "\\n"), d.Rect.x, d.Rect.y, d.Rect.width, d.Rect.height, d.Enabled ? "" : " disabled",
-					d.Color.Equals(Color.white) ? "" : string.Format(Invariant, " colour {0:0.##},{1:0.##},{2:0.##},{3:0.##}", d.Color.r, d.Color.g, d.Color.b, d.Color.a));
+				text.AppendFormat(Invariant, "{0} \"{1}\" {2:0.#},{3:0.#} {4:0.#}x{5:0.#}{6}{7}{8}\n", d.Kind, d.Text.Replace("\n", "\\n"), d.Rect.x, d.Rect.y, d.Rect.width, d.Rect.height, d.Enabled ? "" : " disabled",
+					d.Color.Equals(Color.white) ? "" : string.Format(Invariant, " colour {0:0.##},{1:0.##},{2:0.##},{3:0.##}", d.Color.r, d.Color.g, d.Color.b, d.Color.a),
+					d.Style == null ? "" : " style " + d.Style);
 			}
 			return text.ToString();
 		}
@@ -217,6 +230,9 @@ namespace UnityEngine
 						case "screen": output.Write(Screen()); break;
 						case "click": Click(Number(words[1]), Number(words[2])); break;
 						case "drag": Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4])); break;
+						case "down": Down(Number(words[1]), Number(words[2])); break;
+						case "move": Move(Number(words[1]), Number(words[2])); break;
+						case "up": Up(); break;
 						case "objects": output.Write(Objects(rest.Length > 0 ? rest : null)); break;
 						case "load": Load(rest); break;
 						case "quit": quit = true; break;
@@ -235,7 +251,26 @@ namespace UnityEngine
 				}
 				output.Flush();
 			}
+			Close();
+		}
+
+		/// <summary>Ends the game as the engine does when it closes: every object is destroyed, the settings are written and posts under way are waited for.</summary>
+		static void Close()
+		{
+			DestroyAll();
 			PlayerPrefs.Save();
+			WWW.WaitForPosts();
+		}
+
+		static void DestroyAll()
+		{
+			foreach (GameObject g in objects.ToArray())
+			{
+				if (!g.destroyed && g.transform.parent == null)
+				{
+					DestroyNow(g, true);
+				}
+			}
 		}
 
 		static float Number(string s)

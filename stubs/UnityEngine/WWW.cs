@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's WWW (the engine is not part of this project): posts a form with HttpClient; a coroutine yielding on it waits until it is done.
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -7,6 +8,7 @@ namespace UnityEngine
 	public sealed class WWW
 	{
 		static readonly HttpClient Client = new HttpClient();
+		static readonly List<Task> Posts = new List<Task>();
 		Task _post;
 
 		public WWW(string url, WWWForm form)
@@ -19,8 +21,22 @@ namespace UnityEngine
 			{
 				_post = Task.FromException(e);
 			}
+			Posts.Add(_post);
 		}
 
 		public bool isDone { get { return _post.IsCompleted; } }
+
+		/// <summary>Gives the posts still under way up to 5 seconds to be delivered before the program ends.</summary>
+		internal static void WaitForPosts()
+		{
+			Posts.RemoveAll(p => p.IsCompleted);
+			try
+			{
+				Task.WaitAll(Posts.ToArray(), 5000);
+			}
+			catch (System.AggregateException)
+			{
+			}
+		}
 	}
 }
