@@ -67,7 +67,7 @@ namespace UnityEngine
 			{
 				text = content.image != null ? content.image.name : style != null ? style.name : "";
 			}
-			Draw("Button", text, r, style == null || string.Equals(style.name, "Button", System.StringComparison.OrdinalIgnoreCase) ? null : style.name);
+			Draw("Button", text, r, style == null || style.name == "Button" ? null : style.name);
 			return Clicked(r);
 		}
 
