@@ -85,8 +85,15 @@ public class BattleTests
 		Battle(1, 4, (ShipType.HumanFigher, 20, 30), (ShipType.NautilidFighter, 23, 30));
 		ShipInfo fighter = Ship(ShipType.HumanFigher);
 
-		DragShip(20, 30, 23, 30);
+		Vector2 from = Cell(20, 30), to = Cell(23, 30);
+		Player.Down(from.x, from.y);
+		Player.Move(to.x, to.y);
+		Assert.Equal(new Vector3(20 - 9 / 2, 1, -30 + 9 / 2), GameObject.Find("Sprite_Range").transform.position);
+		Player.Up();
+		Player.Wait(3);
 		Assert.Equal(new Point(20, 30), fighter.Position);
+		Assert.Null(GameObject.Find("PathEndMarker(Clone)"));
+		Assert.Null(GameObject.Find("Sprite_Range"));
 
 		DragShip(20, 30, 20, 33);
 		Assert.Equal(new Point(20, 33), fighter.Position);
@@ -119,6 +126,7 @@ public class BattleTests
 		Player.Press("Done");
 		Player.Wait(4);
 		Assert.Empty(Object.FindObjectsOfType(typeof(Missile)));
+		Assert.All(Object.FindObjectsOfType(typeof(AIOverlord)).Cast<AIOverlord>(), o => Assert.Equal(0, o.missilesInPlay));
 		int[] damage = { 8 - Ship(ShipType.NautilidFighter).LifePoints, 10 - Ship(ShipType.NautilidBomber).LifePoints, 21 - Ship(ShipType.NautilidGunship).LifePoints };
 		Assert.True(damage[0] > damage[1] && damage[1] > 0 && damage[2] == 0, string.Join(",", damage));
 	}
@@ -153,6 +161,19 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void CombatTakesInDiagonalEnemiesOnTheEdgeAndRollsEachTenOfARatingAsADie()
+	{
+		Battle(1, 4, (ShipType.HumanFigher, 1, 30), (ShipType.NautilidFighter, 0, 31));
+		List<ShipInfo> hits = new List<ShipInfo>(), fought = new List<ShipInfo>();
+		Assert.Equal(1, GameObject.Find("Grid").GetComponent<Grid>().HitTestAroundShip(Ship(ShipType.HumanFigher), ref hits, ref fought));
+
+		// 15 is a die of 1-9 and one of 1-4; 10 is a whole die, so a critical roll of 8 or more can come
+		int[] rolls = Enumerable.Range(0, 300).Select(i => CombatResolver.RollDice(15)).ToArray();
+		Assert.Equal(new[] { 2, 13 }, new[] { rolls.Min(), rolls.Max() });
+		Assert.Contains(Enumerable.Range(0, 300), i => CombatResolver.RollDice(10) >= 8);
+	}
+
+	[Fact]
 	public void ComputerSideMovesAttacksAndFiresMissiles()
 	{
 		Battle(1, 4, (ShipType.HumanFigher, 20, 30), (ShipType.HumanDestroyer, 20, 40), (ShipType.NautilidBomber, 27, 30), (ShipType.NautilidFighter, 40, 40));
@@ -181,13 +202,94 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void CameraSwoopsBackFromCombatToTheOverheadView()
+	{
+		Battle(1, 4, (ShipType.HumanFigher, 20, 30), (ShipType.NautilidFighter, 50, 30));
+		CameraController camera = Camera.main.GetComponent<CameraController>();
+		Vector3 overhead = Camera.main.transform.position;
+		camera.UseCombatMode(new Point(30, 30));
+		Player.Wait(1);
+		camera.UseOverheadMode();
+		Player.Frame();
+		Assert.True(camera.Scrolling && Camera.main.transform.position.y < 10);
+		Player.Wait(1);
+		Assert.False(camera.Scrolling);
+		Assert.Equal(overhead, Camera.main.transform.position);
+
+		// Back to overhead when already there: the zoom out ends
+		camera.UseOverheadMode();
+		Player.Wait(1);
+		Assert.False(camera.Scrolling);
+	}
+
+	[Fact]
+	public void DamagedComputerShipsHealOutOfTheEnemysReach()
+	{
+		// A bomber within the destroyer's reach steps to the nearest area out of it
+		Battle(1, 4, (ShipType.HumanDestroyer, 20, 30), (ShipType.NautilidBomber, 30, 30));
+		Ship(ShipType.NautilidBomber).LifePoints = 1;
+		Player.Press("Done");
+		Player.Wait(6);
+		Assert.Equal(new Point(34, 30), Ship(ShipType.NautilidBomber).Position);
+
+		// A fighter on the grid's edge, out of reach, stays
+		Battle(1, 4, (ShipType.HumanFigher, 30, 30), (ShipType.NautilidFighter, 0, 30));
+		Ship(ShipType.NautilidFighter).LifePoints = 1;
+		Player.Press("Done");
+		Player.Wait(6);
+		Assert.Equal(new Point(0, 30), Ship(ShipType.NautilidFighter).Position);
+	}
+
+	[Fact]
+	public void ComputerFavoursSwarmsUncrowdedSpotsAndDamagedMissileTargets()
+	{
+		List<string> log = new List<string>();
+		Battle(1, 4, (ShipType.HumanFigher, 33, 30), (ShipType.NautilidFighter, 40, 30), (ShipType.NautilidFighter, 40, 32));
+		Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+		Player.Press("Done");
+		Player.Wait(8);
+		Assert.Contains("'NautilidFighter' Goal : Attack, Desirability 0.5986842, Target HumanFigher (33,30)", log);
+
+		// Of the spots next to the fighter at 30,30, the nearest is also next to the one at 30,32
+		Battle(1, 4, (ShipType.HumanFigher, 30, 30), (ShipType.HumanFigher, 30, 32), (ShipType.NautilidFighter, 38, 31));
+		Player.Press("Done");
+		Player.Wait(8);
+		Assert.Equal(new Point(31, 30), Ship(ShipType.NautilidFighter).Position);
+
+		Battle(1, 4, (ShipType.HumanFigher, 28, 26), (ShipType.HumanHeavyFighter, 27, 35), (ShipType.NautilidBomber, 50, 30));
+		Ship(ShipType.HumanFigher).LifePoints = 1;
+		typeof(AIBrain).GetField("_missileUsageDelay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Ship(ShipType.NautilidBomber).Brain, 0);
+		Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+		Player.Press("Done");
+		Player.Wait(8);
+		Assert.Contains(log, l => l.Contains("Goal : FireMissile") && l.Contains("Target HumanFigher"));
+	}
+
+	[Fact]
+	public void ComputerShipAfterOneOnAutopilotTakesItsTurn()
+	{
+		Battle(1, 4, (ShipType.HumanFigher, 20, 30), (ShipType.NautilidFighter, 50, 20), (ShipType.NautilidBomber, 50, 40));
+		ShipInfo autopilot = Ship(ShipType.NautilidFighter);
+		autopilot.Autopilot(autopilot.Position);
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+		Player.Press("Done");
+		Player.Wait(8);
+		Assert.Contains(log, l => l.StartsWith("'NautilidBomber' Goal"));
+	}
+
+	[Fact]
 	public void TimedTurnEndsItself()
 	{
 		BattleManager battle = Battle(1, 0, (ShipType.HumanFigher, 20, 30), (ShipType.NautilidFighter, 50, 30));
-		Player.Wait(27);
+		Vector2 from = Cell(20, 30), to = Cell(20, 33);
+		Player.Down(from.x, from.y);
+		Player.Move(to.x, to.y);
+		Player.Wait(26);
 		Assert.Equal(0, battle.CurrentTeamIndex);
-		Player.Wait(3);
+		Player.Wait(2);
 		Assert.Equal(1, battle.CurrentTeamIndex);
+		Assert.Null(GameObject.Find("PathEndMarker(Clone)"));
 	}
 
 	[Fact]
@@ -205,6 +307,9 @@ public class BattleTests
 		Player.Wait(1);
 		Assert.Equal(1, battle.ActiveShip.Team);
 		Assert.True(Player.Press("Done"));
+		Player.Wait(3);
+		Assert.Contains("Label \"Humans Turn\"", Player.Screen());
+		Assert.Equal(1, battle.Rounds);
 	}
 
 	[Fact]
@@ -289,6 +394,7 @@ public class BattleTests
 		Player.Wait(30);
 		Assert.Equal(3, Object.FindObjectsOfType(typeof(NautilidMine)).Length);
 		Assert.True(ship.LifePoints < ship.MaxLifePoints);
+		Assert.Null(GameObject.Find("Grid").GetComponent<Grid>().GetObstacleAt(mine.location));
 	}
 
 	[Fact]

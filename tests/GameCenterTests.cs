@@ -26,6 +26,13 @@ public class GameCenterTests
 			gameCenter.RecordAchievementProgress("KillNautilid2", 2);
 		Assert.Equal(100, PlayerPrefs.GetInt("KillNautilid2"));
 		Assert.Contains("Achievement KillNautilid2: 100%", Shown(gameCenter.ShowAchievements));
+
+		// A reset before the achievement list has come resets the service; after it, the local copies too
+		gameCenter.Reset();
+		Assert.Contains("Achievement KillNautilid2: no progress yet", Shown(gameCenter.ShowAchievements));
+		Player.Wait(4);
+		gameCenter.Reset();
+		Assert.Equal(0, PlayerPrefs.GetInt("KillNautilid2"));
 	}
 
 	[Fact]

@@ -450,7 +450,7 @@ public class AIBrain : MonoBehaviour
 			// Each term is roughly the normalised power difference, with swarm support boosting
 			// our side.
 			float disAttack				= (_owner.AttackRating + _owner.AttackRating * swarmFactor - target.AttackRating)/ (_owner.PowerPoints + target.PowerPoints);
-			float disDefence			= (target.DefenceRating + _owner.DefenceRating * swarmFactor - _owner.DefenceRating)/ (_owner.PowerPoints + target.PowerPoints) ;
+			float disDefence			= (target.DefenceRating - _owner.DefenceRating * swarmFactor - _owner.DefenceRating)/ (_owner.PowerPoints + target.PowerPoints) ;
 			float disHealth				= (_owner.LifePoints + _owner.LifePoints * swarmFactor - target.LifePoints)/ _owner.MaxLifePoints;
 			
 			// 0.5 is neutral; aggression amplifies the advantage or deficit before clamping to
@@ -555,8 +555,8 @@ public class AIBrain : MonoBehaviour
 		{
 			ShipInfo e	= _them[i].GetComponent<ShipInfo>();
 			
-			// 0..1ish
-			healthInterest		= e.LifePoints / 100f;
+			// 0..1ish, higher for more damaged targets
+			healthInterest		= 1 - e.LifePoints / 100f;
 				
 			// 0..34.6ish
 			float distance		= Mathf.Sqrt(Mathf.Pow(e.Area.Center.X - _owner.Area.Center.X,2) + Mathf.Pow(e.Area.Center.Y - _owner.Area.Center.Y,2));
@@ -647,9 +647,8 @@ public class AIBrain : MonoBehaviour
 						// Find many but attack a little more than we need
 						// squadies will be more courageous...
 						_hitList.Clear();
-						// This tests the aggressor's current area, not the candidate point, so the
-						// result is the same for every candidate.
-						int hits		= _grid.AIHitTestAroundShip(aggressor.Area, aggressor.Team);
+						// Counts the enemies around our area at the candidate point.
+						int hits		= _grid.AIHitTestAroundShip(new Rectangle(x,y,aggressor.Size), aggressor.Team);
 						
 						if (hits < 2)
 						{
@@ -750,15 +749,15 @@ public class AIBrain : MonoBehaviour
 							if (dangerLevel < closestDanger || (dangerLevel == closestDanger && distanceFromStart < closestDistance))
 							{
 								// check we can actually reach this
-								Path path	= _pathFinder.FindPath(ship.Position.X,ship.Position.Y,move_x,move_y,PathTest, 50);
+								Path path	= _pathFinder.FindPath(ship.Position.X,ship.Position.Y,area.X,area.Y,PathTest, 50);
 								
 								if (path != null)
 								{
 									// Don't overwrite in case later tests also fail...
 									safePath		= path;
 									
-									safePoint.X		= move_x;
-									safePoint.Y		= move_y;
+									safePoint.X		= area.X;
+									safePoint.Y		= area.Y;
 									
 									closestDanger	= dangerLevel;
 									closestDistance	= distanceFromStart;
@@ -928,8 +927,7 @@ public class AIBrain : MonoBehaviour
 		{
 			for (int x=area.Left;x<area.Right;x++)
 			{
-				// Zero is excluded on both axes, so cells in row or column 0 count as off-grid.
-				if (x>0 && y >0 && x < _grid.Size && y < _grid.Size)
+				if (x>=0 && y >=0 && x < _grid.Size && y < _grid.Size)
 				{
 					danger	+= heatMap[y,x];
 				}

@@ -45,7 +45,7 @@ public class AIOverlord : MonoBehaviour
 		
 		if (m != null && m.Launcher.Team == TeamID)
 		{
-			CountMissiles();
+			CountMissiles(null);
 		}
 	}
 	
@@ -59,23 +59,22 @@ public class AIOverlord : MonoBehaviour
 		
 		if (m != null && m.Launcher.Team == TeamID)
 		{
-			CountMissiles();
+			CountMissiles(m);
 		}
 	}
 	#endregion
 	#region Inernal Functions
 	
-	void CountMissiles()
+	void CountMissiles(Missile detonating)
 	{
 		missilesInPlay	= 0;			// Clear out the launch count
-		// On detonation the detonating missile may still exist during this scan, depending on
-		// destruction timing.
+		// On detonation the detonating missile may still exist during this scan, so it is left out.
 		Missile[] temp	= FindObjectsOfType(typeof(Missile)) as Missile[];
 		
 		foreach (Missile m in temp)
 		{
 			// Check this object is on team
-			if (m.Launcher.Team == TeamID)
+			if (m.Launcher.Team == TeamID && m != detonating)
 			{				
 				// Add the launch count
 				missilesInPlay ++;

@@ -143,7 +143,11 @@ public class ActiveShipDisplay : MonoBehaviour
 		
 		// If being repaired then show the key icon
 		if (_activeShip.RepairCountdown > 0)
-			GUI.DrawTexture(repairIconRect,repairTexture);
+		{
+			rect			= repairIconRect;
+			rect.y			+= _panel.UIPosition.y;
+			GUI.DrawTexture(rect,repairTexture);
+		}
 		
 		//---------------------------------------------------					
 		// Attack & Defence
@@ -161,9 +165,13 @@ public class ActiveShipDisplay : MonoBehaviour
 			float defenceValue	= (float)sliderValue/100 * PowerAssigned;
 
 			// Attack is derived as the remainder so the two always sum exactly to PowerPoints,
-			// e.g. 10 power at 33 gives defence 3 and attack 7.
-			_activeShip.DefenceRating	= Mathf.RoundToInt(defenceValue);
-			_activeShip.AttackRating	= PowerAssigned - _activeShip.DefenceRating;
+			// e.g. 10 power at 33 gives defence 3 and attack 7. A greyed-out slider leaves them as
+			// they are.
+			if (GUI.enabled)
+			{
+				_activeShip.DefenceRating	= Mathf.RoundToInt(defenceValue);
+				_activeShip.AttackRating	= PowerAssigned - _activeShip.DefenceRating;
+			}
 
 			// Weapon icon
 			GUIEx.DrawTextureCentred(350,(int)_panel.UIPosition.y+60,weaponTexture);

@@ -137,6 +137,7 @@ public class BattleManager : MonoBehaviour
 	
 	private float _continueButtonCountdown;
 	private bool _showingAd;
+	private bool _fadingOut;
 	
 	/// <summary>
 	/// The rect is fixed from the screen size when the component is created.
@@ -897,9 +898,7 @@ public class BattleManager : MonoBehaviour
 		{
 			if (_pathEndMarker != null)
 			{
-				// This destroys only the component, not the marker's GameObject as done on
-				// success.
-				Destroy(_pathEndMarker);
+				Destroy(_pathEndMarker.gameObject);
 			}
 			
 			Grid.Path = null;
@@ -1797,12 +1796,19 @@ public class BattleManager : MonoBehaviour
 					}
 					else
 					{
-						ActivateNextShip();
 						// A ship on autopilot is skipped here, because autopilot moves happen in
 						// their own stage.
 						if (_activeShipIndex == _team[_activeTeamIndex].Count -1)
 						{
 							CheckForCombat();
+						}
+						else
+						{
+							ActivateNextShip();
+							if (!ActiveShip.IsOnAutopilot)
+							{
+								ActiveShip.Brain.StartTurn();
+							}
 						}
 					}
 				}
@@ -1856,7 +1862,7 @@ public class BattleManager : MonoBehaviour
 		Grid.ActiveShip = null;
 		if (_pathEndMarker != null)
 		{
-			Destroy(_pathEndMarker);
+			Destroy(_pathEndMarker.gameObject);
 		}
 	}
 
@@ -2591,14 +2597,16 @@ public class BattleManager : MonoBehaviour
 			}
 			break;
 		case GameStage.Regeneration:
+			// A new round is counted in both branches; SpawnShips compares _rounds against each
+			// Nautilid's appearance round.
 			if (_hotseat)
 			{
+				_rounds++;
 				SetStageShowPrompt(0);
 			}
 			else
 			{
-				// Passing true resets to team 0 and counts a new round. Only this path advances
-				// _rounds, which SpawnShips compares against each Nautilid's appearance round.
+				// Passing true resets to team 0 and counts a new round.
 				SetStageTeamUpdates(true);
 			}
 			Manager<PubSub>.Instance.Publish(GameEvent.OnBeforeStartRound, _rounds);
@@ -2856,6 +2864,12 @@ public class BattleManager : MonoBehaviour
 
 	private void StartFadeOut()
 	{
+		// Every GUI pass may ask again; one fade is enough.
+		if (_fadingOut)
+		{
+			return;
+		}
+		_fadingOut = true;
 		CameraFader c = ((GameObject)Instantiate(cameraFadePrefab)).GetComponent<CameraFader>();
 		c.OnFadeComplete = new CameraFader.OnFadeCompleteDelegate(OnFade);
 	}

@@ -93,10 +93,11 @@ public class CameraController : MonoBehaviour {
 		_combatCutDuration = 0;
 		
         _shake = 0;
-		_mode = CameraMode.Overhead;
         _zooming = true;
+        _zoomSpeed = 5;
         _cameraTargetSize = 10;
-        // Starts from size 8 so the zoom back out to 10 runs visibly.
+        // Outside combat this starts from size 8 so the zoom back out to 10 runs visibly; during
+        // the swoop back DoCombatCamera sets the size itself.
         camera.orthographicSize = 8;
 	}
 	
@@ -159,7 +160,7 @@ public class CameraController : MonoBehaviour {
     public Vector2 GetGridPosition
     {
         get {
-            return new Vector2(transform.position.x, -transform.position.y);
+            return new Vector2(transform.position.x, -transform.position.z);
         }
     }
 	

@@ -187,7 +187,8 @@ public class CampaignUI : MonoBehaviour
             }                
         }
 
-        // The Enter Battle button is disabled at the locked limit until purchase.
+        // The Enter Battle button is disabled while loading, and at the locked limit until purchase.
+        GUI.enabled = !loading;
         if (!iapManager.Unlocked && Manager<GlobalData>.Instance.CampaignBattleNo >= MAX_LOCKED_SCENARIO)
         {
             GUI.enabled = false;

@@ -357,7 +357,8 @@ public class CombatResolver : MonoBehaviour
 		int sum = 0;
 		for (int i=0 ; i<noOfDice ; i++)
 		{
-			if (i != upperValue - 1)
+			// The last die is limited to the remainder, unless the value is a whole number of dice.
+			if (i != noOfDice - 1 || upperValue%10 == 0)
 				sum += UnityEngine.Random.Range(1,10);
 			else
 				sum += UnityEngine.Random.Range(1,upperValue%10);

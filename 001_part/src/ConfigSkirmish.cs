@@ -15,6 +15,7 @@ public class ConfigSkirmish : MonoBehaviour
 	private int turnLength;
 	private int battleSize;
 	private int difficulty;
+	private bool loading;
 
 	public string[] turnLengthDesc;
 	public string[] player2Desc;
@@ -44,8 +45,8 @@ public class ConfigSkirmish : MonoBehaviour
 		GUI.skin = skin;
 
 		// In test mode the battle size and difficulty are forced and saved, and the next scene
-		// loads on every OnGUI call without any input.
-		if (Manager<GlobalData>.Instance.TestMode)
+		// loads on the first OnGUI call without any input.
+		if (Manager<GlobalData>.Instance.TestMode && !loading)
 		{
 			battleSize = 1;
 			difficulty = 1;
@@ -214,6 +215,7 @@ public class ConfigSkirmish : MonoBehaviour
 
 	private void LoadConfigStrikeGroup()
 	{
+		loading = true;
 		topPanel.Disappear();
 		bottomPanel.Disappear();
 

@@ -463,6 +463,7 @@ public class ConfigStrikeGroup : MonoBehaviour
             if (_configuringTeam == 1)
 				GUI.Label(new Rect(_nautilidShipPos[i].xMin, _nautilidShipPos[i].yMax + 5, _nautilidShipPos[i].width, 20), _nautilidShipStats[i].Cost.ToString(), skin.GetStyle("CostLabel"));
         }
+        GUI.color = Color.white;
 
         // check for ready
         ShipConfigInfo info = Manager<GlobalData>.Instance.ShipConfig[1];

@@ -27,10 +27,12 @@ public class DamageMarker : MonoBehaviour
 
     void Update()
     {
-        // Once the damaged object is gone, the marker stops moving and stops counting down, so it
-        // is never destroyed.
+        // Once the damaged object is gone, its marker goes too.
         if (_damagedObject == null)
+        {
+            Destroy(this.gameObject);
             return;
+        }
 
         // The negative Y offset moves the text up the screen at 40 pixels per second.
         _offset.y -= Time.deltaTime*40;

@@ -120,8 +120,11 @@ public class GameCenter : MonoBehaviour
     {
         // reset all achievements
         GameCenterBinding.resetAchievements();
-        // Throws if metadata has not loaded yet, since the list is only set by the metadata
-        // callback.
+        // The local copies are known only once the metadata callback has set the list.
+        if (_achievementMetadata == null)
+        {
+            return;
+        }
         foreach (GameCenterAchievementMetadata achievement in _achievementMetadata)
         {
             // Achievement progress is keyed by its identifier in PlayerPrefs, the same store used

@@ -296,7 +296,7 @@ public class Grid : MonoBehaviour {
 	
 		//top and bottom
 		for(int x=r.Left-1; x<=r.Right; ++x) {
-			if(x > 0 && x < size) {
+			if(x >= 0 && x < size) {
 				if(r.Top >= 1) {
 					s = _grid[x, r.Top-1].Ship;
 					if(s != null && hitList.Contains(s) == false && s.Team != ship.Team && beenInCombat.Contains(s)==false) {
@@ -349,7 +349,7 @@ public class Grid : MonoBehaviour {
 		
 		//top and bottom
 		for(int x=area.Left-1; x<=area.Right; ++x) {
-			if(x > 0 && x < size) {
+			if(x >= 0 && x < size) {
 				if(area.Top >= 1) {
 					s = _grid[x, area.Top-1].Ship;
 					if(s != null && hitList.Contains(s) == false && s.Team != team) {
@@ -420,11 +420,12 @@ public class Grid : MonoBehaviour {
 
 	private void RefreshGrid() {
 	
-		// Ship, colour and range are reset here. Hulk and Obstacle are not reset, so they persist
-		// across refreshes.
+		// Ship, obstacle, colour and range are reset here; obstacles are set again from the list
+		// below. Hulk is not reset, so hulks persist across refreshes.
 		for(int x=0; x<size; ++x) {
 			for(int y=0; y<size; ++y) {
 				_grid[x, y].Ship = null;
+				_grid[x, y].Obstacle = null;
 				_grid[x, y].Color = GridSquareColor.Blue;
 				_grid[x, y].InRange = false;
 				pathFindingArray[x, y] = 1;

@@ -27,7 +27,7 @@ public class LoadBattleScene : MonoBehaviour {
 		// completes the 8-character cycle each second.
 		char twirlChar = twirl[(int)timer % twirl.Length];
 		GUI.Label(new Rect(10,y,300,50), "...Loading..." + twirlChar);
-		GUIEx.BeginScaling();
+		GUIEx.EndScaling();
 	}
 
 }

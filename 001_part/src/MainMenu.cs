@@ -185,17 +185,17 @@ public class MainMenu : MonoBehaviour
 
   /// <summary>
   /// Waits for the 0.15 s panel slide-out, then starts the fade; OnFade loads the scene for
-  /// _lastSelected. Setting loading hides the buttons so nothing else can be chosen.
+  /// _lastSelected. Setting loading at once hides the buttons so nothing else can be chosen.
   /// </summary>
   IEnumerator StartFade()
   {
+    loading = true;
     logoPanel.Disappear();
     buttonPanel.Disappear();
     yield return new WaitForSeconds(0.15f);
 
     CameraFader cf = ((GameObject)Instantiate(fadePrefab)).GetComponent<CameraFader>();
     cf.OnFadeComplete = new CameraFader.OnFadeCompleteDelegate(OnFade);
-    loading = true;
   }
 
   private void OnFade()

@@ -20,6 +20,14 @@ public class RangeIndicator : MonoBehaviour
 		Manager<PubSub>.Instance.Subscribe(GameEvent.OnDragEnd, gameObject);
 	}
 	
+	private void OnDestroy()
+	{
+		if (Manager<PubSub>.Exists)
+		{
+			Manager<PubSub>.Instance.Unsubscribe(gameObject);
+		}
+	}
+	
 	private void Update()
 	{
 	}
@@ -29,12 +37,13 @@ public class RangeIndicator : MonoBehaviour
 		_ship = _battleManager.ActiveShip;
 		_sprite = _spriteFactory.CreateSprite(rangeTexture, _ship.Range, _ship.Range);
 		// The sprite is Range squares on each side. Range/2 is integer division. Example: Range 5
-		// at (10, 4) gives (8, -2, 1).
-		_sprite.transform.position = new Vector3(_ship.Position.X - _ship.Range/2, -_ship.Position.Y+_ship.Range/2, 1);
+		// at (10, 4) gives (8, 1, -2).
+		_sprite.transform.position = new Vector3(_ship.Position.X - _ship.Range/2, 1, -_ship.Position.Y+_ship.Range/2);
 	}
 	
 	private void OnDragEnd(object obj)
 	{
 		_ship = null;
+		Destroy(_sprite);
 	}
 }

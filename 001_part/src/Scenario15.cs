@@ -29,6 +29,14 @@ public class Scenario15 : IScenarioScript
 		Manager<PubSub>.Instance.Subscribe(GameEvent.OnShipDestroyed, gameObject);
 	}
 	
+	void OnDestroy()
+	{
+		if(Manager<PubSub>.Exists)
+		{
+			Manager<PubSub>.Instance.Unsubscribe(gameObject);
+		}
+	}
+	
 	void OnShipDestroyed(object e)
 	{
 		// Assumes the argument is always ShipDestroyedEventArgs; any other type gives null and

@@ -132,7 +132,11 @@ public class Scenario5 : IScenarioScript
 			_battleManager.ShowCinematic();
 			_cinematicsDone = false;
 			_showWindowsId = 1;
-			StartCoroutine(_LookAtShips(spawnedShips));
+			// On the hold round the victory sequence below takes the camera and the window instead.
+			if(_battleManager.Rounds != _scenarioData.HoldForTurn)
+			{
+				StartCoroutine(_LookAtShips(spawnedShips));
+			}
 			
 			foreach(GameObject ship in spawnedShips)
 			{
@@ -153,8 +157,6 @@ public class Scenario5 : IScenarioScript
 		if(_battleManager.Rounds == _scenarioData.HoldForTurn)
 		{
 			_cinematicsDone = false;
-			// Overlaps with the reinforcement cinematic above if ships also spawned this round;
-			// whichever coroutine finishes first sets _cinematicsDone.
 			CreateHumanReinforcements();
 		}
 	}
@@ -264,9 +266,8 @@ public class Scenario5 : IScenarioScript
 			info.DontCarryForward = true;
 			avg += pt;
 		}
-		// Integer average of the spawn points. It divides by the positions array length, so extra
-		// positions pull the centre toward zero.
-		avg = new Point(avg.X/humanReinforcementPos.Length, avg.Y/humanReinforcementPos.Length);
+		// Integer average of the spawn points of the ships created.
+		avg = new Point(avg.X/humanReinforcementsType.Length, avg.Y/humanReinforcementsType.Length);
 		_battleManager.ShowCinematic();
 		StartCoroutine(_ShowDestroyer(avg));
 	}

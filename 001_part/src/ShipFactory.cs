@@ -250,10 +250,10 @@ public class ShipFactory : MonoBehaviour
 						break;
 				case ShipType.NautilidTransport: 
 						shipToReturn = CreateShipModel (NautilidTransportModel, gridX, gridY, 3, 3);
-						// No AddShipStats call, so life, ratings and flags keep their field
-						// defaults; with LifePoints at 0 and IsAlive still true, the setter has
-						// never run to mark death.
+						// Stats as the Human transport's, with the Nautilid flags.
 						shipInfo = AddShipInfo (shipToReturn, type, new Point (3, 3), 0, 6, 5.0f);
+						AddShipStats (shipInfo, 5, 0, false, false, true, false);
+						shipInfo.DefenceRating = 60;
 						break;
 				default :
 						throw new NotImplementedException ("Ship type not implemented : " + type.ToString ());
