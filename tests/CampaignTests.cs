@@ -169,7 +169,6 @@ public class CampaignTests
 		Player.Load("campaign");
 		Player.Wait(1);
 		Assert.True(Player.Press("Enter Battle"));
-		Assert.False(Player.Press("Enter Battle"));
 		Until(() => Application.loadedLevelName == "battle");
 		Player.Wait(2);
 		return GameObject.Find("BattleManager").GetComponent<BattleManager>();

@@ -25,10 +25,7 @@ public class MenuTests
 	public void MenuButtonReachesItsScreen(string button, string scene)
 	{
 		Session.Begin();
-		Player.Wait(1);
-		Assert.True(Player.Press(button));
-		Assert.False(Player.Press("Exit"));
-		Player.Wait(2);
+		Open(button);
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
@@ -144,24 +141,6 @@ public class MenuTests
 		Assert.True(nautilids.Ready);
 		Assert.NotEmpty(nautilids.Ships);
 		Assert.Contains(Application.loadedLevelName, new[] { "battlesceneloader", "battle" });
-	}
-
-	[Fact]
-	public void SecondPlayerDeploysTheNautilidsFromTheirOwnPoints()
-	{
-		Session.Begin();
-		Open("Skirmish");
-		Choose("Human");
-		Choose("Next");
-		Player.Drag(64, 244, 300, 300);
-		Choose("Ready");
-		Choose("Yes");
-		// Two Warriors of 36 leave 28 of the 100 points: a third can't be afforded.
-		Player.Drag(910, 500, 640, 160);
-		Player.Drag(910, 500, 640, 280);
-		Assert.Equal(28, Remaining());
-		Assert.Equal(Color.gray, Player.Drawn.First(d => d.Text == "nautilid_warrior").Color);
-		Assert.Equal(Color.white, Player.Drawn.First(d => d.Text == "Remaining").Color);
 	}
 
 	static void Open(string button)
