@@ -1496,12 +1496,12 @@ public class BattleManager : MonoBehaviour
 			ObstacleType asteroidType;
 			int size;
 		
-			bool tryNewPosition;
+			bool positionClear;
 
 
 			do
 			{
-				tryNewPosition = true;
+				positionClear = true;
 				Rect rect = regions[regionIndex++];
 				regionIndex %= regions.Length;
 				// Regions are used round-robin, one per attempt, so a retry moves on to the next
@@ -1518,14 +1518,12 @@ public class BattleManager : MonoBehaviour
 						if (!Grid.IsLocationClear(x + ix, y + iy))
 						{
 							Debug.Log ("FYI...invalid asteroid location");
-							// In this overload the flag means "position is good". It is set false
-							// on a clash, and the loop repeats while it is false.
-							tryNewPosition = false;
+							positionClear = false;
 						}
 					}
 				}
 			}
-			while (!tryNewPosition);
+			while (!positionClear);
 			
 			GameObject go = obstacleFactory.CreateObstacle(x, y, asteroidType);
 			Obstacle asteroid = go.GetComponent<Obstacle>();
@@ -1553,11 +1551,11 @@ public class BattleManager : MonoBehaviour
 			int x;
 			int y;
 			
-			bool tryNewPosition;
+			bool positionClear;
 
 			do
 			{
-				tryNewPosition = true;
+				positionClear = true;
 				x = UnityEngine.Random.Range(5, Grid.Size - 5);
 				y = UnityEngine.Random.Range(5, Grid.Size - 5);
 			
@@ -1570,18 +1568,18 @@ public class BattleManager : MonoBehaviour
 						if (!Grid.IsLocationClear(ix, iy))
 						{
 							Debug.Log ("FYI...invalid mine location");
-							tryNewPosition = false;
+							positionClear = false;
 							break;
 						}
 					}
 				}
 			}
-			while (!tryNewPosition);
+			while (!positionClear);
 			
 			GameObject mine = obstacleFactory.CreateObstacle(x, y, ObstacleType.NautilidMine);
 			_mines.Add(mine);
-			Obstacle asteroid = mine.GetComponent<Obstacle>();
-			asteroid.location = new Point(x,y);
+			Obstacle obstacle = mine.GetComponent<Obstacle>();
+			obstacle.location = new Point(x,y);
 			
 			Grid.AddObstacle(mine);
 		}

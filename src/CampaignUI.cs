@@ -76,20 +76,20 @@ public class CampaignUI : MonoBehaviour
         _journalColor = new List<Color>();
 
         int scenario = 0;
-        bool needsScenarioDateStamp = false;
+        bool scenarioDateStamped = false;
         foreach( string line in text )
         {
             if ( line == ">>>" )
             {
                 _journalText.Add( line );
                 ++scenario;
-                needsScenarioDateStamp = false;
+                scenarioDateStamped = false;
                 _journalColor.Add( Color.white );
             } 
             else if ( scenario < _scenarioNo )
             {
                 string prefix;
-                if ( !needsScenarioDateStamp )
+                if ( !scenarioDateStamped )
                 {
                     prefix = _campaignData.scenarioDate[scenario] + " : " + line;
                 }
@@ -97,11 +97,11 @@ public class CampaignUI : MonoBehaviour
                 {
                     prefix = line;
                 }
-                needsScenarioDateStamp = true;
+                scenarioDateStamped = true;
                 _journalText.Add( prefix );
                 _journalColor.Add( Color.white );
             } 
-            else if ( !needsScenarioDateStamp )
+            else if ( !scenarioDateStamped )
             {
                 string prefix;
                 if (scenario == _scenarioNo)
@@ -123,7 +123,7 @@ public class CampaignUI : MonoBehaviour
                     }
                     _journalColor.Add(new Color(0.75f, 0.75f, 0.75f, 0.5f));
                 }
-                needsScenarioDateStamp = true;
+                scenarioDateStamped = true;
                 _journalText.Add( prefix );
             }
         }

@@ -192,7 +192,7 @@ public class CombatResolver : MonoBehaviour
 		int defenceRoll = RollDice(defender.DefenceRating);
 		
 		// bit of a hack
-		bool hitChance = false;
+		bool hit = false;
 		
 		if (attackRoll > defenceRoll)
 		{
@@ -200,7 +200,7 @@ public class CombatResolver : MonoBehaviour
 			
 			if (damage > 0)
 			{
-				hitChance = true;
+				hit = true;
 				
 				if (attacker.CanDoCriticalHit && defender.CanBeCriticallyHit)
 				{
@@ -242,7 +242,7 @@ public class CombatResolver : MonoBehaviour
 		
 		// add in laser marker
 		if (attacker.AttackRating > 0)
-			FireLaser(attacker,defender,hitChance);
+			FireLaser(attacker,defender,hit);
 		
 		if (!defender.IsAlive) 
 		{

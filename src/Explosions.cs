@@ -12,7 +12,7 @@ public class Explosions : MonoBehaviour
     private int lastExplosion = -1;
     public void HitExplosion()
     {
-        int num = 0;
+        int index = 0;
 		// prevent explosion repeats
         if (hitExplosions.Length > 1)
         {
@@ -20,17 +20,17 @@ public class Explosions : MonoBehaviour
             // twice in a row when more than one exists.
             do
             {
-                num = Random.Range(0, hitExplosions.Length);
-            } while (num == lastExplosion);
+                index = Random.Range(0, hitExplosions.Length);
+            } while (index == lastExplosion);
         }
-        lastExplosion = num;
-        if (hitExplosions[num] != null)
+        lastExplosion = index;
+        if (hitExplosions[index] != null)
         {
-            hitExplosions[num].Explode();
+            hitExplosions[index].Explode();
         }
         else
         {
-            Debug.LogError(" - Invalid explosion at index " + num);
+            Debug.LogError(" - Invalid explosion at index " + index);
         }
 
         if (smallExplosion != null)

@@ -23,11 +23,11 @@ public class Healthbar : MonoBehaviour {
 		if(Camera.main != null && _ship.LifePoints > 0 && Event.current.type.Equals(EventType.Repaint)) {
 			GUI.depth = 20;
 
-			Vector3 screenCoords = _meshRenderer.bounds.center;
-			screenCoords.y = _meshRenderer.bounds.max.y;
-			screenCoords.z = _meshRenderer.bounds.max.z;
+			Vector3 worldPos = _meshRenderer.bounds.center;
+			worldPos.y = _meshRenderer.bounds.max.y;
+			worldPos.z = _meshRenderer.bounds.max.z;
 
-			Vector3 healthPosition = Camera.main.WorldToScreenPoint(screenCoords);
+			Vector3 healthPosition = Camera.main.WorldToScreenPoint(worldPos);
 			// A 28x6 black frame with a 24x4 fill inset by 2 and 1 pixels.
 			Rect healthBar = new Rect(healthPosition.x - 20,  Screen.height - (healthPosition.y  + 10), 28, 6);
 		

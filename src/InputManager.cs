@@ -612,9 +612,9 @@ public class InputManager : MonoBehaviour
   private Vector2 DetermineGridLocation(Vector3 mousePos)
   {
     Ray ray = Camera.main.ScreenPointToRay(mousePos);
-    RaycastHit[] rays = Physics.RaycastAll(ray, 50.0f);
+    RaycastHit[] hits = Physics.RaycastAll(ray, 50.0f);
 
-    foreach (RaycastHit h in rays)
+    foreach (RaycastHit h in hits)
     {
       GameObject container = h.collider.gameObject;
       GridSquare gridSquare = container.GetComponent<GridSquare>();

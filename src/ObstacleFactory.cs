@@ -10,26 +10,26 @@ public class ObstacleFactory : MonoBehaviour
 	public GameObject CreateObstacle(int gridX, int gridY, ObstacleType obstacleType)
 	{
 		// An ObstacleType not listed leaves this null, and setting the position then throws.
-		GameObject gameObject = null;
+		GameObject obstacle = null;
 		
 		switch (obstacleType)
 		{
 		case ObstacleType.SmallAsteroid:
-			gameObject = (GameObject)Instantiate(smallAsteroidPrefab);
+			obstacle = (GameObject)Instantiate(smallAsteroidPrefab);
 			break;
 			
 		case ObstacleType.LargeAsteroid:
-			gameObject = (GameObject)Instantiate(largeAsteroidPrefab);
+			obstacle = (GameObject)Instantiate(largeAsteroidPrefab);
 			break;
 			
 		case ObstacleType.NautilidMine:
-			gameObject = (GameObject)Instantiate(nautilidMinePrefab);
+			obstacle = (GameObject)Instantiate(nautilidMinePrefab);
 			break;
 		}
 		
 		// the origin of the grid is in the center square
-		gameObject.transform.position = new Vector3(gridX, 0.5f, -gridY);
+		obstacle.transform.position = new Vector3(gridX, 0.5f, -gridY);
 		
-		return gameObject;
+		return obstacle;
 	}
 }

@@ -122,7 +122,7 @@ public class Scenario3 : IScenarioScript
 	void OnShipDestroyed(object obj)
 	{
 		ShipDestroyedEventArgs args = obj as ShipDestroyedEventArgs;
-		// Losing any CARRIER_POISON hands the win to team 1.
+		// Losing any HumanTransport hands the win to team 1.
 		if(args.DeadShip.ShipType == ShipType.HumanTransport)
 		{
 			_battleManager.Winner = 1;

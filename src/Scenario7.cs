@@ -68,7 +68,7 @@ public class Scenario7 : IScenarioScript
     {
         ShipInfo[] shipsInBattle = GameObject.FindObjectsOfType(
                typeof(ShipInfo)) as ShipInfo[];
-        // Takes the first CARRIER_POISON found; the order of FindObjectsOfType is not defined, so
+        // Takes the first HumanTransport found; the order of FindObjectsOfType is not defined, so
         // with several the pick is arbitrary.
         ShipInfo transport = null;
         foreach (ShipInfo ship in shipsInBattle)

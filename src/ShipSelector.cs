@@ -164,8 +164,8 @@ public class ShipSelector :MonoBehaviour
 		GUI.color = new Color(1, 1, 1, 0.75f);
 		GUI.DrawTexture(new Rect(_panel.UIPosition.x, _panel.UIPosition.y, 600, 100), backgroundTexture);
 		
-		Color colMovedShip = new Color(0.5f, 0.67f, 0.733F);
-		Color colUnmovedShip = new Color(1, 0.5f, 0.5f);
+		Color colUnmovedShip = new Color(0.5f, 0.67f, 0.733F);
+		Color colMovedShip = new Color(1, 0.5f, 0.5f);
 		// Draws up to seven slots, three on each side of the active ship, which sits in the middle
 		// slot.
 		int shipDrawIndex = _activeShipIndex - 3;
@@ -174,7 +174,7 @@ public class ShipSelector :MonoBehaviour
 				// ShipSprites is indexed by the enum value, so it must list sprites in ShipType
 				// order.
 				Texture2D shipImage = ShipSprites[(int)_ships[shipDrawIndex].ShipType];
-				Color c = _indicateActionPointStatus && _ships[shipDrawIndex].Moved ? colUnmovedShip : colMovedShip;
+				Color c = _indicateActionPointStatus && _ships[shipDrawIndex].Moved ? colMovedShip : colUnmovedShip;
 				DrawShip(shipImage, i, c);
 			}
 			shipDrawIndex ++;
