@@ -162,7 +162,7 @@ public class ActiveShipDisplay : MonoBehaviour
 			sliderValue		= GUI.HorizontalSlider(_sliderRect,sliderValue,25,75);
 		
 			int PowerAssigned	= _activeShip.PowerPoints;
-			float defenceValue	= (float)sliderValue/100 * PowerAssigned;
+			float defenceValue	= sliderValue/100 * PowerAssigned;
 
 			// Attack is derived as the remainder so the two always sum exactly to PowerPoints,
 			// e.g. 10 power at 33 gives defence 3 and attack 7. A greyed-out slider leaves them as
@@ -192,7 +192,7 @@ public class ActiveShipDisplay : MonoBehaviour
 		{
 			// Each icon advances by its width plus 4 pixels of spacing; the row is centred in
 			// missileAreaRect.
-			int width			= (int)_activeShip.MaxMissiles * ((int)(MissileIconSize[_activeShip.Team].x + 4));
+			int width			= _activeShip.MaxMissiles * ((int)(MissileIconSize[_activeShip.Team].x + 4));
 			
 			rect				= new Rect(missileAreaRect.x + (missileAreaRect.width-width)/2,
 											_panel.UIPosition.y + missileAreaRect.y + (32 - MissileIconSize[_activeShip.Team].y) / 2,

@@ -158,10 +158,6 @@ public class BattleManager : MonoBehaviour
 
 	private static BattleManager _instance = null;
 
-	public BattleManager ()
-	{
-	}
-
 	private void Awake( )
 	{
 		// Static path finding and sort callbacks reach this instance through _instance.
@@ -1047,7 +1043,7 @@ public class BattleManager : MonoBehaviour
 		}
 		validCount++;
 		
-		Vector2 v = new Vector2((float)(fromX - toX), (float)(fromY - toY));
+		Vector2 v = new Vector2(fromX - toX, fromY - toY);
 		// The step cost is 8 times the squared step length. An orthogonal step costs 8 and a
 		// diagonal step costs 16. A negative return marks the cell as impassable for the path
 		// finder.
@@ -1066,7 +1062,7 @@ public class BattleManager : MonoBehaviour
 			return -1f;
 		}
 		validCount++;
-		Vector2 v = new Vector2((float)(fromX - toX), (float)(fromY - toY));
+		Vector2 v = new Vector2(fromX - toX, fromY - toY);
 		
 		return 8f*v.sqrMagnitude;
 	}
@@ -1682,7 +1678,7 @@ public class BattleManager : MonoBehaviour
 			
 		if (_sortedShipList.Count > 0 )
 		{
-			_sortedShipList.Sort(new Comparison<GameObject>(SortBySmallestDistanceFromActiveShip));
+			_sortedShipList.Sort(SortBySmallestDistanceFromActiveShip);
 			
 			_selector.Show(_sortedShipList, 0, false, true);
 			
@@ -2278,7 +2274,7 @@ public class BattleManager : MonoBehaviour
 			// Damage falls off linearly with the nearest-cell distance from the blast. With range
 			// 3 and a ship 1 cell away, attenuation is (3-1)/3 = 0.67. At distance 3 or more it is
 			// 0 or below, so the ship is skipped.
-			float attenuation = (float)(range - dist) / (float)(range);
+			float attenuation = (range - dist) / range;
 			if (attenuation > 0)
 			{
 				float attackRating = CombatResolver.RollDice(attackRoll);
@@ -2869,7 +2865,7 @@ public class BattleManager : MonoBehaviour
 		}
 		_fadingOut = true;
 		CameraFader c = ((GameObject)Instantiate(cameraFadePrefab)).GetComponent<CameraFader>();
-		c.OnFadeComplete = new CameraFader.OnFadeCompleteDelegate(OnFade);
+		c.OnFadeComplete = OnFade;
 	}
 
 	private void OnFade()

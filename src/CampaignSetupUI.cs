@@ -108,7 +108,7 @@ public class CampaignSetupUI : MonoBehaviour
             {
                 // Percent progress is out of 15. For example, battle 6 gives (6/15)*100 = 40%.
                 string message = string.Format("Progress : {0} of 15 scenarios. ({1}%)", Manager<GlobalData>.Instance.CampaignBattleNo,
-                    (int)(((float)Manager<GlobalData>.Instance.CampaignBattleNo / 15.0f) * 100));
+                    (int)((Manager<GlobalData>.Instance.CampaignBattleNo / 15.0f) * 100));
 
                 GUI.Label(new Rect(620, _mainPanel.UIPosition.y + 15, 300, 30), message);
 

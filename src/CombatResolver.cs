@@ -84,7 +84,7 @@ public class CombatResolver : MonoBehaviour
 			centre += pos;
 		}
 
-		centre /= (float)ships.Count;
+		centre /= ships.Count;
 
 		return centre;
 	}
@@ -264,8 +264,8 @@ public class CombatResolver : MonoBehaviour
 		LaserBolt marker = orb.GetComponent<LaserBolt>();
 		
 		Vector3 boltTarget = defender.gameObject.transform.position;
-		boltTarget.x += UnityEngine.Random.Range(0f,(float)defender.Size.X);
-		boltTarget.z -= UnityEngine.Random.Range(0f,(float)defender.Size.Y);
+		boltTarget.x += UnityEngine.Random.Range(0f,defender.Size.X);
+		boltTarget.z -= UnityEngine.Random.Range(0f,defender.Size.Y);
 		
 		marker.Fire(attacker.gameObject,boltTarget, hit );
 	}

@@ -370,7 +370,7 @@ public class ConfigStrikeGroup : MonoBehaviour
             {
                 _configTeam.PlayerType = PlayerType.AI;
                 // apply difficulty adjustment
-                _pointsRemaining = (int)((float)(configPoints) * _difficultyAdjustment[Manager<GlobalData>.Instance.DifficultyIndex]);
+                _pointsRemaining = (int)(configPoints * _difficultyAdjustment[Manager<GlobalData>.Instance.DifficultyIndex]);
                 Debug.Log("Points for nautilids is " + _pointsRemaining);
             }
             else

@@ -59,7 +59,7 @@ public class Explosions : MonoBehaviour
     {
         if (deadMaterial != null)
         {
-            MeshRenderer mesh = base.gameObject.GetComponentInChildren<MeshRenderer>();
+            MeshRenderer mesh = gameObject.GetComponentInChildren<MeshRenderer>();
             // Assumes a MeshRenderer exists in the children.
             mesh.material = deadMaterial;
         }
@@ -70,7 +70,7 @@ public class Explosions : MonoBehaviour
         if (explosionFlare != null)
         {
             GameObject flare = (GameObject)Instantiate(explosionFlare);
-            Vector3 position = base.gameObject.transform.position;
+            Vector3 position = gameObject.transform.position;
             // The flare is spawned 2 units above the object's pivot.
             position.y += 2f;
             flare.transform.position = position;

@@ -58,7 +58,7 @@ public class FullScreenFade : MonoBehaviour
     public void Activate()
     {
         // Half opacity, so the scene stays visible behind the dim.
-        targetAlphaLevel = 0.5f;;
+        targetAlphaLevel = 0.5f;
     }
 
     public void Deactivate()

@@ -440,12 +440,12 @@ public class Grid : MonoBehaviour {
 			// ship at (10,10) the centre is (11,11). With Range 3, tile (13,11) has its centre at
 			// (13.5,11.5), giving a squared distance of 6.5, which is under 9, so the tile is in
 			// range.
-			center.x = (float)_activeShip.InitialPosition.X + (float)_activeShip.Area.Width/2.0f;
-			center.y = (float)_activeShip.InitialPosition.Y + (float)_activeShip.Area.Height/2.0f;
+			center.x = _activeShip.InitialPosition.X + _activeShip.Area.Width/2.0f;
+			center.y = _activeShip.InitialPosition.Y + _activeShip.Area.Height/2.0f;
 
 			for(int x=0;x<64;++x) {
 				for(int y=0;y<64;++y) {
-					Vector2 tileCenter = new Vector2((float)x + 0.5f,(float)y + 0.5f);
+					Vector2 tileCenter = new Vector2(x + 0.5f, y + 0.5f);
 					Vector2 delta = tileCenter - center;
 					if(delta.sqrMagnitude < (_activeShip.Range * _activeShip.Range)) {
 						_grid[x, y].Color = GridSquareColor.Yellow;

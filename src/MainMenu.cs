@@ -195,7 +195,7 @@ public class MainMenu : MonoBehaviour
     yield return new WaitForSeconds(0.15f);
 
     CameraFader cf = ((GameObject)Instantiate(fadePrefab)).GetComponent<CameraFader>();
-    cf.OnFadeComplete = new CameraFader.OnFadeCompleteDelegate(OnFade);
+    cf.OnFadeComplete = OnFade;
   }
 
   private void OnFade()

@@ -93,7 +93,7 @@ public class ShipInfo : MonoBehaviour
 				// to match the -z grid layout.
 				get { return new Point (gameObject.transform.position); }
 				set {
-						Vector3 position = new Vector3 ((float)value.X, 0, (float)-value.Y);
+						Vector3 position = new Vector3 (value.X, 0, -value.Y);
 						gameObject.transform.position = position;
 				}
 		}
