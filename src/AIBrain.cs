@@ -402,8 +402,7 @@ public class AIBrain : MonoBehaviour
 	{
 		// 0 at full health, 1 at zero; a ship at 30 of 100 life scores 0.7. Divides by
 		// MaxLifePoints, so that must be non-zero.
-		float healthDes = 1 - ((float)_owner.LifePoints / (float)_owner.MaxLifePoints);
-		return healthDes;
+		return 1 - ((float)_owner.LifePoints / (float)_owner.MaxLifePoints);
 	}
 	
 	/// <summary>

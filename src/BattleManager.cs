@@ -1404,7 +1404,6 @@ public class BattleManager : MonoBehaviour
 	private void SaveHumanShips()
 	{
 		List<SavedShip> list = new List<SavedShip>();
-		int shipIndex = 0;
 		foreach (GameObject go in _team[0])
 		{
 			ShipInfo ship = go.GetComponent<ShipInfo>();
@@ -2485,7 +2484,7 @@ public class BattleManager : MonoBehaviour
 
 	private bool MoveActiveShip(Point destination, bool scrollToTarget)
 	{
-		if (Grid.ValidTargetLocation(new Point(destination.X, destination.Y), ActiveShip, true))
+		if (Grid.ValidTargetLocation(destination, ActiveShip, true))
 		{
 			// The ship may be null, and then nothing blocks further updates. Otherwise
 			// _MoveActiveShip clears the flag when it finishes.

@@ -173,10 +173,8 @@ public class ConfigStrikeGroup : MonoBehaviour
                 {
                     Rect pos = RectUtils.ScaleToScreen(_activeShipPalette[i]);
 
-                    Rect posClick = pos;
-                    
                     // look it up
-                    if (posClick.Contains(screenPos))
+                    if (pos.Contains(screenPos))
                     {
                         // make sure you can afford it
                         if (_activeShipStats[i].Cost <= _pointsRemaining)

@@ -441,9 +441,7 @@ public class InputManager : MonoBehaviour
     if (Physics.Raycast(ray, out raycastHit))
     {
       GameObject container = raycastHit.collider.gameObject;
-      ShipInfo ship = container.GetComponent<ShipInfo>();
-
-      return ship;
+      return container.GetComponent<ShipInfo>();
     }
     return null;
   }

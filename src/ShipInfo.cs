@@ -103,8 +103,7 @@ public class ShipInfo : MonoBehaviour
 				get {
 						// Truncates the world position to whole cells; z is negated back into grid
 						// y.
-						Rectangle area = new Rectangle ((int)transform.position.x, (int)(-transform.position.z), this.Size);
-						return area;
+						return new Rectangle ((int)transform.position.x, (int)(-transform.position.z), this.Size);
 				}
 		}
 
@@ -124,8 +123,7 @@ public class ShipInfo : MonoBehaviour
 						// life gives 0.75. If MaxLifePoints is 0 the float division gives NaN or
 						// infinity.
 						float br = 0.5f + (float)this.LifePoints / this.MaxLifePoints / 2.0f;
-						Color col = new Color (br, br, br, 1);
-						return col;
+						return new Color (br, br, br, 1);
 				}
 		}
 	
