@@ -1332,9 +1332,9 @@ public class BattleManager : MonoBehaviour
 		foreach (GameObject ship in _team[0])
 		{
 			// Ships are laid out in rows that start at 4 wide and grow by one each row, capped at
-			// the ships left. Rows step 5 cells and columns 6 cells, centred on a 64-wide layout.
+			// the ships left. Rows step 5 cells and columns 6 cells, centred on the grid's width.
 			int yp = 20 - (rowNo * 5);
-			int xp = ((64 - rowSize * 6 ) / 2) + (numInRow * 6); 
+			int xp = ((Grid.Size - rowSize * 6 ) / 2) + (numInRow * 6); 
 			numRowsLeft--;
 			numInRow++;
 			if (numInRow == rowSize)

@@ -19,7 +19,7 @@ public class CampaignData : MonoBehaviour
     {
         // Only scenarios 0..14 are looked up. Anything else gives an empty string. A file with
         // fewer lines would throw.
-        if (scenario >= 0 && scenario < 15)
+        if (scenario >= 0 && scenario < GlobalData.MAX_SCENARIOS)
         {
             return _journalText[scenario];
         }

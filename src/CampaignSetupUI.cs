@@ -108,12 +108,12 @@ public class CampaignSetupUI : MonoBehaviour
             {
                 // Percent progress is out of 15. For example, battle 6 gives (6/15)*100 = 40%.
                 string message = string.Format("Progress : {0} of 15 scenarios. ({1}%)", Manager<GlobalData>.Instance.CampaignBattleNo,
-                    (int)((Manager<GlobalData>.Instance.CampaignBattleNo / 15.0f) * 100));
+                    (int)(((float)Manager<GlobalData>.Instance.CampaignBattleNo / GlobalData.MAX_SCENARIOS) * 100));
 
                 GUI.Label(new Rect(620, _mainPanel.UIPosition.y + 15, 300, 30), message);
 
                 // CampaignMode 0 is Arcade (timed turns). 1 is Classic.
-                message = string.Format("Turn time limits are {0}", Manager<GlobalData>.Instance.CampaignMode == 0 ? "ON" : "OFF");
+                message = string.Format("Turn time limits are {0}", Manager<GlobalData>.Instance.CampaignMode == GlobalData.CAMPAIGN_MODE_ARCADE ? "ON" : "OFF");
                 GUI.Label(new Rect(620, _mainPanel.UIPosition.y + 40, 300, 30), message);
             }
             // Begin/Continue is enabled only when a campaign is active.
@@ -157,7 +157,7 @@ public class CampaignSetupUI : MonoBehaviour
             if( _scanlineEffect.Button( new Rect(412, _campaignTypePanel.UIPosition.y, 200, 80), "Arcade" ))
             {
                 Manager<AudioManager>.Instance.Play(selectedSound);
-                StartCampaign(0);
+                StartCampaign(GlobalData.CAMPAIGN_MODE_ARCADE);
             }
                         
             GUI.Label( new Rect(100, _campaignTypePanel.UIPosition.y + 80, 824, 30), "Faster paced battles with a time limit for turns", instructionStyle );
@@ -166,7 +166,7 @@ public class CampaignSetupUI : MonoBehaviour
             if (_scanlineEffect.Button(new Rect(412, _campaignTypePanel.UIPosition.y + 150, 200, 80), "Classic"))
             {
                 Manager<AudioManager>.Instance.Play(selectedSound);
-                StartCampaign(1);
+                StartCampaign(GlobalData.CAMPAIGN_MODE_CLASSIC);
             }
 
             GUI.Label( new Rect(100, _campaignTypePanel.UIPosition.y + 230, 824, 30), "Slower paced battles for Commanders that wish to ponder their moves in greater depth", instructionStyle );

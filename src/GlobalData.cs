@@ -74,7 +74,7 @@ public class GlobalData : MonoBehaviour
         else
             CampaignBattleNo = 0;
         Debug.Log("Campaign is " + CampaignBattleNo);
-        CampaignMode = PlayerPrefs.GetInt(CAMPAIGN_MODE, 0);
+        CampaignMode = PlayerPrefs.GetInt(CAMPAIGN_MODE, CAMPAIGN_MODE_ARCADE);
 
         // Index 1 is the default, the middle entry of each setting.
         TurnLengthIndex = PlayerPrefs.GetInt(TURN_LENGTH, 1);

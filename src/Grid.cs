@@ -34,8 +34,6 @@ public class Grid : MonoBehaviour {
 	// Use this for initialization
 	private void Awake () {
 
-		// The range pass in RefreshGrid loops to 64 directly, so this value and that loop must
-		// stay equal.
 		size = 64;
 		_grid = new GridLoc[size,size];
 		pathFindingArray = new byte[size,size];
@@ -443,8 +441,8 @@ public class Grid : MonoBehaviour {
 			center.x = _activeShip.InitialPosition.X + _activeShip.Area.Width/2.0f;
 			center.y = _activeShip.InitialPosition.Y + _activeShip.Area.Height/2.0f;
 
-			for(int x=0;x<64;++x) {
-				for(int y=0;y<64;++y) {
+			for(int x=0;x<size;++x) {
+				for(int y=0;y<size;++y) {
 					Vector2 tileCenter = new Vector2(x + 0.5f, y + 0.5f);
 					Vector2 delta = tileCenter - center;
 					if(delta.sqrMagnitude < (_activeShip.Range * _activeShip.Range)) {
