@@ -568,7 +568,7 @@ public class AIBrain : MonoBehaviour
 			healthInterest += distanceNorm;
 			
 			// Reduce interest if we are healthy
-			if (_owner.LifePoints > _owner.MaxLifePoints * INITIAL_AGGRESSION)
+			if (_owner.LifePoints > _owner.MaxLifePoints * 0.75f)
 			{
 				healthInterest *= _aiOverlord.MissileInterestFactorWhenHealthy;
 			}

@@ -423,9 +423,8 @@ public class BattleManager : MonoBehaviour
 				GUI.DrawTexture(new Rect(20f,704f,48f,58f), _stopWatchTexture);
 
 				int countdown = Mathf.CeilToInt(_turnTimeCountdown);
-				// MAX_MINE_DAMAGE (10) is reused here as the threshold below which the timer turns
-				// red and ticks once per second.
-				if (countdown < MAX_MINE_DAMAGE)
+				// Below 10 seconds the timer turns red and ticks once per second.
+				if (countdown < 10)
 				{
 					GUI.color = Color.red;
 					if (countdown != _lastTurnTimeCountdown && countdown != 0)
@@ -1955,9 +1954,8 @@ public class BattleManager : MonoBehaviour
 			invalidCount = 0;
 			validCount = 0;
 
-			// MISSILE_ATTACK_RATING (100) is passed here as the path finder's search limit, in
-			// place of the 50 used for dragged moves.
-			Path p = _pathFinder.FindPath( ship.Position.X, ship.Position.Y, ship.AutoPilotDest.X, ship.AutoPilotDest.Y, PathTestFuncIgnoreRange, MISSILE_ATTACK_RATING);
+			// The search limit is 100, in place of the 50 used for dragged moves.
+			Path p = _pathFinder.FindPath( ship.Position.X, ship.Position.Y, ship.AutoPilotDest.X, ship.AutoPilotDest.Y, PathTestFuncIgnoreRange, 100);
 
 			Debug.Log (string.Format("Tests : Valid {0} Invalid {1} Total {2}",validCount,invalidCount,invalidCount+validCount));
 
@@ -2017,9 +2015,8 @@ public class BattleManager : MonoBehaviour
 		bool detonate = false;
 		ShipInfo ship = null;
 
-		// This reuses the mine damage constant (10) as the number of single steps a missile takes
-		// per turn. Lifetime or a collision can end it sooner.
-		for (int i = 0; i < MAX_MINE_DAMAGE; i++)
+		// A missile takes up to 10 single steps a turn. Lifetime or a collision can end it sooner.
+		for (int i = 0; i < 10; i++)
 		{
 
 			missile.Move();
