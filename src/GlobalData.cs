@@ -69,7 +69,7 @@ public class GlobalData : MonoBehaviour
         // Booleans are stored as ints, 0 for false and anything else for true.
         TutorialDone = PlayerPrefs.GetInt(TUTORIAL_DONE, 0) == 0 ? false : true;
 
-        if (PlayerPrefs.HasKey("CampaignScenario"))
+        if (PlayerPrefs.HasKey(CAMPAIGN_SCENARIO))
             CampaignBattleNo = PlayerPrefs.GetInt(CAMPAIGN_SCENARIO);
         else
             CampaignBattleNo = 0;
