@@ -3,7 +3,8 @@ using UnityEngine;
 public class Scenario15 : IScenarioScript
 {    
 	/// <summary>
-	/// Set only by a NautilidHive death; CheckGameOver returns it, so the battle ends on that event alone.
+	/// Set only by a NautilidHive death; CheckGameOver returns it, so the battle ends on that event
+	/// alone.
 	/// </summary>
 	bool _hiveDead;
 	
